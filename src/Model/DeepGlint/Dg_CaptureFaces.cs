@@ -1,0 +1,7 @@
+namespace FaceRecognition.Model.DeepGlint
+{
+    public class Dg_CaptureFaces<T>
+    {
+        public T CaptureFaces { get; set; }
+    }
+}
