@@ -300,12 +300,12 @@ namespace FaceRecognition
                     Data.Data = dataSubList;
                 }
 
-                if (!string.IsNullOrWhiteSpace(InitData.evmetor_pay_id))
+                if (!string.IsNullOrWhiteSpace(InitData.siss_pay_id))
                 {
                     dataSub = new FrogInitModelSub
                     {
                         id = "evmetor_pay_id",
-                        setValue = InitData.evmetor_pay_id
+                        setValue = InitData.siss_pay_id
                     };
                     dataSubList.Add(dataSub);
                     Data.Data = dataSubList;

@@ -186,7 +186,7 @@ namespace FaceRecognition
                 case Model.ModelTypeNew.WXFrog:
                     if (!isPbCalling)
                     {
-                        faceManagerBase = new FaceManagerFrog();
+                        faceManagerBase = new FaceManagerForgForPB();
                     }
                     else
                     {
@@ -196,7 +196,7 @@ namespace FaceRecognition
                 case Model.ModelTypeNew.Ejeton:
                     if (!isPbCalling)
                     {
-                        faceManagerBase = new FaceManagerEjeton();
+                        faceManagerBase = new FaceManagerEjetonForPB();
                     }
                     else
                     {
@@ -206,7 +206,7 @@ namespace FaceRecognition
                 case Model.ModelTypeNew.AliDragonfly:
                     if (!isPbCalling)
                     {
-                        faceManagerBase = new FaceManagerDragonfly();
+                        faceManagerBase = new FaceManagerDragonflyForPB();
                     }
                     else
                     {

@@ -228,11 +228,11 @@ namespace FaceRecognition
                     lstInit.Add(fims);
                     data.Data = lstInit;
                 }
-                if (!string.IsNullOrWhiteSpace(InitData.evmetor_pay_id))
+                if (!string.IsNullOrWhiteSpace(InitData.siss_pay_id))
                 {
                     fims = new FrogInitModelSub();
                     fims.id = "evmetor_pay_id";
-                    fims.setValue = InitData.evmetor_pay_id;
+                    fims.setValue = InitData.siss_pay_id;
                     lstInit.Add(fims);
                     data.Data = lstInit;
                 }

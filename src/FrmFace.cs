@@ -212,7 +212,7 @@ namespace FaceRecognition
                 {
                     msg = "人脸识别设置信息为[null]";
                 }
-                else if (SettingData.ModelType == ModelType.No)
+                else if (SettingData.ModelType == ModelType.NONE)
                 {
                     msg = "未开通人脸识别";
                 }

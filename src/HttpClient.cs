@@ -85,7 +85,7 @@ namespace FaceRecognition
         /// <param name="uri"></param>
         /// <param name="data"></param>
         /// <returns></returns>
-        internal static string SendData(Model.ModelType modelType, string uri, string data, Dictionary<string, string> headerData, 
+        internal static string SendData(Model.ModelType modelType, string uri, string data, Dictionary<string, string> headerData = null, 
             bool isPOST = true, int timeout = 30000, int readWriteTimeout = 60000)
         {
             // Stays empty only when the server sends an empty body, because any failure before

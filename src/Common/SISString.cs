@@ -4,7 +4,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 
 namespace FaceRecognition.Common
 {
-    internal class SISString
+    internal static class SISString
     {
         /// <summary>
         /// 数字转换
@@ -22,7 +22,7 @@ namespace FaceRecognition.Common
         /// <summary>
         /// 数字转换
         /// </summary>
-        public static long TryLong(object obj, long defValue = 0)
+        public static long TryLong(this object obj, long defValue = 0)
         {
             long v = defValue;
             if (obj == null || !long.TryParse(obj.ToString().Trim(), out v))

@@ -1,5 +1,4 @@
 using System;
-using RSFaceSDK.Model;
 using FaceRecognition.Model;
 using System.Runtime.InteropServices;
 using FaceRecognition.Common;

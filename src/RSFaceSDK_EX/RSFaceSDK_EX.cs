@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using RSFaceSDK_EX.Model;
 using FaceRecognition.Model;
 using System.Runtime.InteropServices;
 using Emgu.CV;

@@ -81,6 +81,9 @@ namespace FaceRecognition.Func.Reconova.Register
                     if (!string.IsNullOrEmpty(fr.data.customerNo))
                     {
                         FaceData fd = new FaceData();
+                        fd.FaceID = fr.data.customerNo;
+                        fd.PicUrl = param.VipData.PicUrl;
+                        result.Data = fd;
                         result.Status = FuncResultStatus.Success;
                     }
                     else
