@@ -1,0 +1,103 @@
+// Stand-in for Emgu.CV's Mat: a 24bpp BGR pixel buffer (row stride Width*3) over System.Drawing.
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Runtime.InteropServices;
+
+namespace Emgu.CV
+{
+    public class Mat
+    {
+        private byte[] data = new byte[0];
+        private GCHandle pin;
+
+        public Mat() { }
+
+        /// <summary>A copy of the region roi of mat.</summary>
+        public Mat(Mat mat, Rectangle roi)
+        {
+            if (roi.X < 0 || roi.Y < 0 || roi.Width < 0 || roi.Height < 0 || roi.Right > mat.Width || roi.Bottom > mat.Height)
+                throw new ArgumentOutOfRangeException("roi");
+            Create(roi.Width, roi.Height);
+            for (int y = 0; y < Height; y++)
+                Buffer.BlockCopy(mat.data, (roi.Y + y) * mat.Step + roi.X * 3, data, y * Step, Step);
+        }
+
+        ~Mat()
+        {
+            if (pin.IsAllocated) pin.Free();
+        }
+
+        public int Width { get; private set; }
+        public int Height { get; private set; }
+        public int Cols => Width;
+        public int Rows => Height;
+        public int Step => Width * 3;
+        public int NumberOfChannels => 3;
+
+        /// <summary>The BGR pixels, pinned for as long as this Mat lives.</summary>
+        public IntPtr DataPointer
+        {
+            get
+            {
+                lock (this)
+                {
+                    if (!pin.IsAllocated) pin = GCHandle.Alloc(data, GCHandleType.Pinned);
+                    return pin.AddrOfPinnedObject();
+                }
+            }
+        }
+
+        /// <summary>A new Bitmap of the pixels; null for an empty Mat.</summary>
+        public Bitmap Bitmap
+        {
+            get
+            {
+                if (Width == 0 || Height == 0) return null;
+                Bitmap bmp = new Bitmap(Width, Height, PixelFormat.Format24bppRgb);
+                BitmapData bd = bmp.LockBits(new Rectangle(0, 0, Width, Height), ImageLockMode.WriteOnly, PixelFormat.Format24bppRgb);
+                for (int y = 0; y < Height; y++)
+                    Marshal.Copy(data, y * Step, bd.Scan0 + y * bd.Stride, Step);
+                bmp.UnlockBits(bd);
+                return bmp;
+            }
+        }
+
+        internal byte[] Data => data;
+
+        internal void Create(int width, int height)
+        {
+            lock (this)
+            {
+                if (data.Length != width * height * 3)
+                {
+                    if (pin.IsAllocated) pin.Free();
+                    data = new byte[width * height * 3];
+                }
+                Width = width;
+                Height = height;
+            }
+        }
+
+        /// <summary>Fills this Mat with the pixels of img.</summary>
+        internal void SetImage(Image img)
+        {
+            using (Bitmap bmp = new Bitmap(img.Width, img.Height, PixelFormat.Format24bppRgb))
+            {
+                using (Graphics g = Graphics.FromImage(bmp))
+                    g.DrawImage(img, new Rectangle(0, 0, img.Width, img.Height));
+                SetBitmap(bmp);
+            }
+        }
+
+        /// <summary>Copies the pixels of a 24bpp bitmap into this Mat.</summary>
+        internal void SetBitmap(Bitmap bmp)
+        {
+            Create(bmp.Width, bmp.Height);
+            BitmapData bd = bmp.LockBits(new Rectangle(0, 0, Width, Height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
+            for (int y = 0; y < Height; y++)
+                Marshal.Copy(bd.Scan0 + y * bd.Stride, data, y * Step, Step);
+            bmp.UnlockBits(bd);
+        }
+    }
+}
