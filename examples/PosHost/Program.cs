@@ -22,6 +22,7 @@ namespace PosHost
         private static int Main(string[] args)
         {
             AddDeviceCommands();
+            AddNativeCommands();
             AddPlatformCommands();
             AddCameraCommands();
             TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
@@ -60,6 +61,7 @@ namespace PosHost
         }
 
         static partial void AddDeviceCommands();
+        static partial void AddNativeCommands();
         static partial void AddPlatformCommands();
         static partial void AddCameraCommands();
 
