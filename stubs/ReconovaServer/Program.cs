@@ -31,6 +31,7 @@ namespace ReconovaServer
         private static readonly HashSet<string> Tokens = new HashSet<string>();
         private static readonly List<JObject> Snaps = new List<JObject>();
         private static readonly List<JObject> Members = new List<JObject>();
+        private const string PicName = "dj.reconova.cn"; // RnFaceDataFunc's picture host
 
         private static int Main(string[] argv)
         {
@@ -46,9 +47,14 @@ namespace ReconovaServer
             for (int i = 0; i < ids.Length; i++) Snaps.Add(Snap(ids[i], device, start.AddSeconds(i - ids.Length - 2), "/pics/" + ids[i] + ".jpg", 1));
             if (ids.Length > 0) Snaps.Add(Snap(ids[0], device, start.AddSeconds(-2), "/pics/" + ids[0] + ".jpg", 1));
             Snaps.Add(Snap("rn-" + Guid.NewGuid().ToString("N").Substring(0, 10), device, start.AddSeconds(-1), null, 1));
-            Listen("http://127.0.0.1:" + Arg("port", "8102") + "/", false);
-            Listen("http://" + Arg("pichost", "127.0.0.2") + ":" + Arg("picport", "80") + "/", true);
-            Console.WriteLine("ReconovaServer 已启动 127.0.0.1:" + Arg("port", "8102") + "，图片 " + Arg("pichost", "127.0.0.2") + ":" + Arg("picport", "80") + "，抓拍 " + Snaps.Count + " 条");
+            Listen(false, "http://127.0.0.1:" + Arg("port", "8102") + "/");
+            // The pictures are asked for by the client's fixed host name: answer to it as well when it points at pichost.
+            string picHost = Arg("pichost", "127.0.0.2"), picPort = Arg("picport", "80");
+            bool named;
+            try { named = Dns.GetHostAddresses(PicName).Any(a => a.ToString() == picHost); }
+            catch (Exception) { named = false; }
+            Listen(true, "http://" + picHost + ":" + picPort + "/", named ? "http://" + PicName + ":" + picPort + "/" : null);
+            Console.WriteLine("ReconovaServer 已启动 127.0.0.1:" + Arg("port", "8102") + "，图片 " + picHost + ":" + picPort + (named ? " (" + PicName + ")" : "") + "，抓拍 " + Snaps.Count + " 条");
             Thread.Sleep(Timeout.Infinite);
             return 0;
         }
@@ -65,10 +71,10 @@ namespace ReconovaServer
             };
         }
 
-        private static void Listen(string prefix, bool picsOnly)
+        private static void Listen(bool picsOnly, params string[] prefixes)
         {
             var l = new HttpListener();
-            l.Prefixes.Add(prefix);
+            foreach (string p in prefixes.Where(p => p != null)) l.Prefixes.Add(p);
             l.Start();
             new Thread(() =>
             {
