@@ -52,7 +52,10 @@ namespace FaceRecognition.Tests
                 process.OutputDataReceived += (s, e) => { };
                 process.BeginOutputReadLine();
                 running[name + args] = process;
-                AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { process.Kill(); } catch { } };
+                // The runner loads the tests in their own AppDomain: stop the stand-in when it unloads.
+                EventHandler stop = (s, e) => { try { process.Kill(); } catch { } };
+                AppDomain.CurrentDomain.ProcessExit += stop;
+                AppDomain.CurrentDomain.DomainUnload += stop;
                 for (int i = 0; i < 100; i++)
                 {
                     try
