@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Runtime.InteropServices;
+using System.Threading;
 
 namespace FaceRecognition
 {
@@ -20,6 +21,11 @@ namespace FaceRecognition
         {
             FaceSettingData settingData = ToSettingData(setting);
             FaceData data;
+            if (IsMicroCamera(settingData))
+            {
+                data = MicroCameraFace(settingData, false);
+                return ToFaceDataPB(string.IsNullOrEmpty(data.FaceID) ? null : data, "未识别到人脸");
+            }
             using (FrmFace frm = new FrmFace())
             {
                 frm.SettingData = settingData;
@@ -44,6 +50,10 @@ namespace FaceRecognition
             if (func == null)
             {
                 return new FaceDataPB { ErrMsg = "接口未实现" };
+            }
+            if (IsMicroCamera(param.FaceSettingData))
+            {
+                vipData.PicUrl = MicroCameraFace(param.FaceSettingData, true).PicUrl;
             }
             FuncResult<FaceData> result = func.Func(param);
             CopySignData(param.FaceSettingData, setting);
@@ -90,6 +100,33 @@ namespace FaceRecognition
                 return new FuncResult<List<FaceData>> { Status = FuncResultStatus.Fail, Msg = "接口未实现" };
             }
             return func.Func(setting);
+        }
+
+        private static bool IsMicroCamera(FaceSettingData settingData)
+        {
+            return settingData.DeviceType == DeviceType.microcamera || settingData.DeviceType == DeviceType.microcameraV2;
+        }
+
+        /// <summary>
+        /// 微型相机拍照：V2打开FrmMicroFaceV2，USB相机无窗口运行至关闭；isreg为注册拍照
+        /// </summary>
+        private static FaceData MicroCameraFace(FaceSettingData settingData, bool isreg)
+        {
+            if (settingData.DeviceType == DeviceType.microcameraV2)
+            {
+                using (FrmMicroFaceV2 frm = new FrmMicroFaceV2 { SettingData = settingData, Isreg = isreg })
+                {
+                    frm.ShowDialog();
+                    return frm.ResultData;
+                }
+            }
+            MicroFaceNoWindows camera = new MicroFaceNoWindows { SettingData = settingData, Isreg = isreg };
+            camera.CameraOpen();
+            while (!camera.IsClosed)
+            {
+                Thread.Sleep(100);
+            }
+            return camera.ResultData;
         }
 
         /// <summary>

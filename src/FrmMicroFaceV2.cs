@@ -47,6 +47,10 @@ namespace FaceRecognition
         private FaceData _resultData;
         internal FaceSettingData SettingData { get; set; }
         internal FaceData ResultData { get { return _resultData; } }
+        /// <summary>
+        /// 相机地址：取自设置的face_url(相机服务地址)
+        /// </summary>
+        private string Host { get { return new Uri(SettingData.Url).Host; } }
 
         /// <summary>
         /// True while a recent tracking rectangle is available. The tracking callback sets it and
@@ -139,7 +143,7 @@ namespace FaceRecognition
                 {
                     // The version request serves as a reachability check; an exception returns
                     // before any capture, timer or socket is started.
-                    HttpClient.SendData(ModelType.ReadSense, "http://10.1.0.100:11181/getDeviceVersion", null, null, true, 30000, 60000);
+                    HttpClient.SendData(ModelType.ReadSense, "http://" + Host + ":11181/getDeviceVersion", null, null, true, 30000, 60000);
                 }
                 catch (Exception ex)
                 {
@@ -153,7 +157,7 @@ namespace FaceRecognition
                 Timer_Delay.Interval = 1000;
                 Timer_Delay.Enabled = true;
 
-                _url = "rtsp://10.1.0.100/stream1";
+                _url = "rtsp://" + Host + "/stream1";
                 CvInvoke.UseOpenCL = false;
 
                 capture = new Capture(_url);
@@ -311,7 +315,7 @@ namespace FaceRecognition
         {
             // The handler is attached before Connect so no early message is missed; the
             // Start-Track command is sent afterwards.
-            ws = new WebSocket("ws://10.1.0.100:11181/RS/Track");
+            ws = new WebSocket("ws://" + Host + ":11181/RS/Track");
 
             ws.OnMessage += (sender, e) =>
             {
@@ -493,7 +497,7 @@ namespace FaceRecognition
         private void AsyncWorkReg()
         {
             // Same endpoint as the tracking socket, but this one sends Start-Recognition.
-            wsReg = new WebSocket("ws://10.1.0.100:11181/RS/Track");
+            wsReg = new WebSocket("ws://" + Host + ":11181/RS/Track");
 
             wsReg.OnMessage += (sender, e) =>
             {

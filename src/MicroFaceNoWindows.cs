@@ -89,6 +89,7 @@ namespace FaceRecognition
         public MicroFaceNoWindows()
         {
             _resultData = new FaceRecognition.Model.FaceData();
+            callBack = CallBack;
 
             if (_isreg)
             {
@@ -163,7 +164,8 @@ namespace FaceRecognition
                 }
                 Image _ImageX = this.MatImage.Bitmap;
 
-                var _path = Application.StartupPath + "\\MicroFaceLog\\" + DateTime.Now.ToString("yyyy-MM-dd") + "\\" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".jpg";
+                //图片由GDI+本地保存，不经过MONO_IOMAP，路径用本机分隔符
+                var _path = System.IO.Path.Combine(Application.StartupPath, "MicroFaceLog", DateTime.Now.ToString("yyyy-MM-dd"), DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".jpg");
 
                 _ImageX.Save(_path);
 
@@ -177,10 +179,19 @@ namespace FaceRecognition
 
                 string person_uuid = string.Empty;
 
-                //暂转本地
+                //登录云平台识别抓拍的人脸，再登出
                 RSFaceSDK_EX.FacePortalSDK facePortalSdk = new RSFaceSDK_EX.FacePortalSDK();
-
-                int retValue = 0;
+                RSFaceSDK_EX.admin_s admin = new RSFaceSDK_EX.admin_s { phone = SettingData.Acc, password = SettingData.Pwd };
+                int errCode = 0;
+                int retValue = -1;
+                if (rsFacePortalLogin(out rsHandle, ref admin) == 0)
+                {
+                    retValue = facePortalSdk.PortalRecognition(rsHandle, _mat, SettingData, capture_at, ref person_uuid, ref errCode) == 0 ? 0 : -3;
+                    if (rsFacePortalLogout(ref rsHandle) != 0 && retValue == 0)
+                    {
+                        retValue = -4;
+                    }
+                }
                 LogWriter.WriteLog("return_value: " + retValue.ToString() + ",person_uuid: " + person_uuid, false);
                 switch (retValue)
                 {
@@ -217,8 +228,6 @@ namespace FaceRecognition
             {
                 this.CameraOpen();
             }
-
-            _isClosed = true;
         }
 
 
@@ -249,6 +258,7 @@ namespace FaceRecognition
                         {
                             break;
                         }
+                        Thread.Sleep(50);
                     }
                     capTure.Unit();
                 }
@@ -260,6 +270,8 @@ namespace FaceRecognition
             {
 
             }
+            //摄像头注销后才算关闭
+            _isClosed = true;
         }
 
         #region 摄像头关闭结束

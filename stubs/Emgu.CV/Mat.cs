@@ -48,16 +48,27 @@ namespace Emgu.CV
             }
         }
 
-        /// <summary>A new Bitmap of the pixels; null for an empty Mat.</summary>
+        /// <summary>A new Bitmap of the pixels; null for an empty Mat. It is opaque 32bpp: libgdiplus draws a
+        /// 24bpp bitmap filled through LockBits as transparent when it is drawn unscaled (a PictureBox's frame).</summary>
         public Bitmap Bitmap
         {
             get
             {
                 if (Width == 0 || Height == 0) return null;
-                Bitmap bmp = new Bitmap(Width, Height, PixelFormat.Format24bppRgb);
-                BitmapData bd = bmp.LockBits(new Rectangle(0, 0, Width, Height), ImageLockMode.WriteOnly, PixelFormat.Format24bppRgb);
+                Bitmap bmp = new Bitmap(Width, Height, PixelFormat.Format32bppArgb);
+                BitmapData bd = bmp.LockBits(new Rectangle(0, 0, Width, Height), ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
+                byte[] row = new byte[Width * 4];
                 for (int y = 0; y < Height; y++)
-                    Marshal.Copy(data, y * Step, bd.Scan0 + y * bd.Stride, Step);
+                {
+                    for (int x = 0, i = y * Step; x < row.Length; x += 4, i += 3)
+                    {
+                        row[x] = data[i];
+                        row[x + 1] = data[i + 1];
+                        row[x + 2] = data[i + 2];
+                        row[x + 3] = 255;
+                    }
+                    Marshal.Copy(row, 0, bd.Scan0 + y * bd.Stride, row.Length);
+                }
                 bmp.UnlockBits(bd);
                 return bmp;
             }

@@ -57,6 +57,12 @@ static unsigned long long face_hash(const lpx_image *im)
     return h;
 }
 
+/* an empty picture (no pixels) shows no face */
+static int no_picture(const lpx_image *im)
+{
+    return !im->pData || im->nWidth <= 0 || im->nHeight <= 0;
+}
+
 /* the person_uuid stored for hash h, or "" */
 static void find(unsigned long long h, char *uuid)
 {
@@ -149,7 +155,7 @@ int rsFacePortalRecognition(session *rsHandle, recog_param_s *param, recog_resul
 {
     if (!rsHandle)
         return -1;
-    if (!param->face_image.pData)
+    if (no_picture(&param->face_image))
         return -2;
     find(face_hash(&param->face_image), result->person_uuid);
     return 0;
@@ -162,7 +168,7 @@ int rsFacePortalCreateCustomer(session *rsHandle, customer_s *c)
     FILE *f;
     if (!rsHandle)
         return -1;
-    if (!c->face_image.pData)
+    if (no_picture(&c->face_image))
         return -2;
     h = face_hash(&c->face_image);
     find(h, c->person_uuid);
