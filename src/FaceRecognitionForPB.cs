@@ -25,6 +25,7 @@ namespace FaceRecognition
                 frm.SettingData = settingData;
                 if (parentInfo != null)
                 {
+                    frm.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
                     frm.NewLocation = new Point(parentInfo.X + (parentInfo.Width - frm.Width) / 2, parentInfo.Y + (parentInfo.Height - frm.Height) / 2);
                 }
                 frm.ShowDialog();

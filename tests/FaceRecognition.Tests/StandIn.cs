@@ -52,7 +52,10 @@ namespace FaceRecognition.Tests
                 process.OutputDataReceived += (s, e) => { };
                 process.BeginOutputReadLine();
                 running[name + args] = process;
-                AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { process.Kill(); } catch { } };
+                // xunit runs the tests in their own AppDomain, which is unloaded (no ProcessExit there) at the end
+                EventHandler stop = (s, e) => { try { process.Kill(); } catch { } };
+                AppDomain.CurrentDomain.ProcessExit += stop;
+                AppDomain.CurrentDomain.DomainUnload += stop;
                 for (int i = 0; i < 100; i++)
                 {
                     try
