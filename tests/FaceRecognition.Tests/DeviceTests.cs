@@ -63,6 +63,68 @@ namespace FaceRecognition.Tests
             Assert.Equal(new[] { "6901", "6902" }, sent["items"].Select(i => (string)i["item_no"]));
         }
 
+        [Theory]
+        [InlineData("WXFrog")]
+        [InlineData("Ejeton")]
+        public void VipCommitCarriesTheMemberAndItsCoupons(string device)
+        {
+            FaceManagerBase manager = Ready(device);
+            var helper = new CouponAddHelper();
+            CouponListPB list = helper.GetNewInstance();
+            helper.AddItemList(list, helper.CreateCouponListData(5, "满50减5", "满50", "2026-12-01", "2026-12-31", "全场"));
+            helper.AddItemList(list, helper.CreateCouponListData(10, "满100减10", "满100", "2027-01-01", "2027-01-31", "全场"));
+            var vip = new VipCommitModel { vip_no = "V-" + device, mobile = "13800000001", coupon_num = list.itemList.Count };
+            Assert.True(manager.VipCommitPB(vip, list).status);
+            JToken member = State()["member"];
+            Assert.Equal(new[] { "V-" + device, "13800000001", "2" }, new[] { (string)member["vip_no"], (string)member["mobile"], (string)member["coupon_num"] });
+            Assert.Equal(new[] { 5m, 10m }, member["coupons"].Select(c => (decimal)c["face_amt"]));
+            Assert.Equal(new[] { "2026-12-01", "2027-01-01" }, member["coupons"].Select(c => (string)c["effect_date"]));
+            Assert.Equal(new[] { "2026-12-31", "2027-01-31" }, member["coupons"].Select(c => (string)c["expire_date"]));
+        }
+
+        [Theory]
+        [InlineData("WXFrog")]
+        [InlineData("Ejeton")]
+        public void VipChargeCarriesTheCardAndTheAmount(string device)
+        {
+            FaceManagerBase manager = Ready(device);
+            Assert.True(manager.VipChargePB(new FrogChargeInfo { card_no = "C-" + device, recharge_amt = 100 }).status);
+            JToken charge = State()["recharges"].Last;
+            Assert.Equal(100m, (decimal)charge["real_amt"]);
+            Assert.Equal("C-" + device, (string)charge["recharges"][0]["card_no"]);
+            Assert.Equal(100m, (decimal)charge["recharges"][0]["recharge_amt"]);
+        }
+
+        [Theory]
+        [InlineData("WXFrog")]
+        [InlineData("Ejeton")]
+        public void ClearListClearVipAndFaceDisableChangeWhatTheDeviceKeeps(string device)
+        {
+            FaceManagerBase manager = Ready(device);
+            Assert.True(manager.ClearDataPB().status);
+            var helper = new ItemAddHelper();
+            FrogItemListPB list = helper.GetNewInstance();
+            helper.AddItemList(list, helper.CreateSellListData(1, "6901", "Apple", 2.5m, 2, 5));
+            manager.ItemCommitPB(new FrogModelMainForPB { Data = new FrogItemData { flow_no = "0001010002", real_amt = 5 } }, list);
+            manager.VipCommitPB(new VipCommitModel { vip_no = "V01" }, new CouponAddHelper().GetNewInstance());
+            manager.VipChargePB(new FrogChargeInfo { card_no = "V01", recharge_amt = 50 });
+
+            Assert.True(manager.ClearListDataPB().status);
+            JToken state = State();
+            Assert.Equal("0001010002", (string)state["sale"]["flow_no"]);
+            Assert.Empty(state["sale"]["items"]);
+            Assert.Equal("V01", (string)state["member"]["vip_no"]);
+
+            Assert.True(manager.ClearVipDataPB().status);
+            state = State();
+            Assert.Equal(JTokenType.Null, state["member"].Type);
+            Assert.Empty(state["recharges"]);
+            Assert.False((bool)state["faceDisabled"]);
+
+            Assert.True(manager.FaceDisablePB().status);
+            Assert.True((bool)State()["faceDisabled"]);
+        }
+
         [Fact]
         public void EjetonVipIdentifyPollsUntilTheFaceIsRead()
         {
