@@ -576,7 +576,7 @@ namespace FaceRecognition
                 string posno = posId;
                 string version = "示例windows";
                 string date = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff");
-                string url = string.Format("http://online.vendor.example/api/online4/index?no={0}&username={1}&posno={2}&product={3}&version={4}&operdate={5}", no, username, posno, product, version, date);
+                string url = string.Format("http://online.vendor.example/api/online4/index?no={0}&username={1}&posno={2}&product={3}&version={4}&operdate={5}", System.Net.WebUtility.UrlEncode(no), System.Net.WebUtility.UrlEncode(username), System.Net.WebUtility.UrlEncode(posno), System.Net.WebUtility.UrlEncode(product), System.Net.WebUtility.UrlEncode(version), System.Net.WebUtility.UrlEncode(date));
                 GetHttpResponse(url);
             }
             catch { }
@@ -626,9 +626,6 @@ namespace FaceRecognition
         {
             string _filename = "AndroidManifest.xml";
 
-            OpenFileDialog dialog = new OpenFileDialog();
-            dialog.CheckFileExists = true;
-            dialog.ShowDialog();
             using (ZipFile zip = ZipFile.Read(path))
             {
                 ZipEntry entry = zip[_filename];
@@ -636,9 +633,7 @@ namespace FaceRecognition
                 {
                     using (FileStream fs = File.Create(_filename, (int)stream.Length))
                     {
-                        byte[] buffer = new byte[stream.Length];
-                        stream.Read(buffer, 0, buffer.Length);
-                        fs.Write(buffer, 0, buffer.Length);
+                        stream.CopyTo(fs);
                     }
                 }
             }
@@ -673,6 +668,7 @@ namespace FaceRecognition
                     }
                 }
             }
+            File.Delete(_filename);
             return "1.0.0";
             #endregion
         }
@@ -711,7 +707,7 @@ namespace FaceRecognition
                 }
             }
 
-            return 0;
+            return strArr1.Length < strArr2.Length ? -1 : 0;
         }
         #endregion
 

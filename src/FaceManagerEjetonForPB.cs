@@ -150,6 +150,7 @@ namespace FaceRecognition
                         setValue = InitData.wzf_appid
                     };
                     dataSubList.Add(dataSub);
+                    Data.Data = dataSubList;
                 }
 
                 if (!string.IsNullOrWhiteSpace(InitData.wzf_mch_id))
@@ -160,6 +161,7 @@ namespace FaceRecognition
                         setValue = InitData.wzf_mch_id
                     };
                     dataSubList.Add(dataSub);
+                    Data.Data = dataSubList;
                 }
 
                 if (!string.IsNullOrWhiteSpace(InitData.wzf_sub_mch_id))
@@ -170,6 +172,7 @@ namespace FaceRecognition
                         setValue = InitData.wzf_sub_mch_id
                     };
                     dataSubList.Add(dataSub);
+                    Data.Data = dataSubList;
                 }
 
                 if (!string.IsNullOrWhiteSpace(InitData.wzf_paternerkey))
@@ -180,6 +183,7 @@ namespace FaceRecognition
                         setValue = InitData.wzf_paternerkey
                     };
                     dataSubList.Add(dataSub);
+                    Data.Data = dataSubList;
                 }
 
                 if (!string.IsNullOrWhiteSpace(InitData.wzf_wxpay_serverip))
@@ -190,6 +194,7 @@ namespace FaceRecognition
                         setValue = InitData.wzf_wxpay_serverip
                     };
                     dataSubList.Add(dataSub);
+                    Data.Data = dataSubList;
                 }
 
                 if (!string.IsNullOrWhiteSpace(InitData.branchNo))
@@ -200,6 +205,7 @@ namespace FaceRecognition
                         setValue = InitData.branchNo
                     };
                     dataSubList.Add(dataSub);
+                    Data.Data = dataSubList;
                 }
 
                 if (!string.IsNullOrWhiteSpace(InitData.branchName))
@@ -210,6 +216,7 @@ namespace FaceRecognition
                         setValue = InitData.branchName
                     };
                     dataSubList.Add(dataSub);
+                    Data.Data = dataSubList;
                 }
 
                 if (!string.IsNullOrWhiteSpace(InitData.posId))
@@ -323,7 +330,7 @@ namespace FaceRecognition
                 }
 
                 string url = "http://" + InitData.ipAddress + ":8090/sys/init";
-                LogWriter.WriteLog("初始化请求：" + $"URL:{url}，Data:{HttpClient.SerializeObject(Data)}", false);
+                LogWriter.WriteLog("初始化请求：" + $"URL:{url}", false);
                 string encryInStr = AESEncrypt(HttpClient.SerializeObject(Data), "utf-8", key, "");
                 var refStr = HttpClient.SendData(FaceRecognition.Model.ModelType.WeiXin, url, encryInStr, null, true, 10000, 10000);
                 refStr = AESDecrypt(refStr, "utf-8", key, "");
@@ -782,7 +789,7 @@ namespace FaceRecognition
                 string newSerialNum = posId;
                 string version = "收银windows";
                 string operdate = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff");
-                string url = $"http://online.vendor.example/api/online4/index?no={regNo}&username={regMan}&posno={newSerialNum}&product={Product}&version={version}&operdate={operdate}";
+                string url = $"http://online.vendor.example/api/online4/index?no={WebUtility.UrlEncode(regNo)}&username={WebUtility.UrlEncode(regMan)}&posno={WebUtility.UrlEncode(newSerialNum)}&product={WebUtility.UrlEncode(Product)}&version={WebUtility.UrlEncode(version)}&operdate={WebUtility.UrlEncode(operdate)}";
                 string jsonStr = GetHttpResponse(url);
             }
             catch { }
@@ -830,9 +837,7 @@ namespace FaceRecognition
                 {
                     using (FileStream fs = File.Create(dllPath, (int)stream.Length))
                     {
-                        byte[] bytes = new byte[stream.Length];
-                        stream.Read(bytes, 0, bytes.Length);
-                        fs.Write(bytes, 0, bytes.Length);
+                        stream.CopyTo(fs);
                     }
                 }
             }
@@ -866,6 +871,7 @@ namespace FaceRecognition
                     }
                 }
             }
+            File.Delete(dllPath);
             return ver;
         }
 
@@ -882,7 +888,7 @@ namespace FaceRecognition
                 if (ver1Int > ver2Int) return 1;
                 if (ver1Int < ver2Int) return -1;
             }
-            return 0;
+            return ver1Array.Length < ver2Array.Length ? -1 : 0;
         }
 
         public override MainRefMsgForPB ClearVipDataPB()
@@ -1048,7 +1054,7 @@ namespace FaceRecognition
                 {
                     Msg = string.IsNullOrWhiteSpace(data.subOpenId) ? data.openId : data.subOpenId;
                 }
-                return true;
+                return data.code == "0";
 
             }
             catch (Exception ex)
@@ -1116,7 +1122,7 @@ namespace FaceRecognition
                 {
                     _aliPayCode = data.face_code;
                 }
-                return true;
+                return data.code == "0";
             }
             catch (Exception ex)
             {

@@ -121,6 +121,7 @@ namespace FaceRecognition
                     fims.id = "wzf_appid";
                     fims.setValue = InitData.wzf_appid;
                     lstInit.Add(fims);
+                    data.Data = lstInit;
                 }
                 if (!string.IsNullOrWhiteSpace(InitData.wzf_mch_id))
                 {
@@ -128,6 +129,7 @@ namespace FaceRecognition
                     fims.id = "wzf_mch_id";
                     fims.setValue = InitData.wzf_mch_id;
                     lstInit.Add(fims);
+                    data.Data = lstInit;
                 }
                 if (!string.IsNullOrWhiteSpace(InitData.wzf_sub_mch_id))
                 {
@@ -135,6 +137,7 @@ namespace FaceRecognition
                     fims.id = "wzf_sub_mch_id";
                     fims.setValue = InitData.wzf_sub_mch_id;
                     lstInit.Add(fims);
+                    data.Data = lstInit;
                 }
                 if (!string.IsNullOrWhiteSpace(InitData.wzf_paternerkey))
                 {
@@ -142,6 +145,7 @@ namespace FaceRecognition
                     fims.id = "wzf_paternerkey";
                     fims.setValue = InitData.wzf_paternerkey;
                     lstInit.Add(fims);
+                    data.Data = lstInit;
                 }
                 if (!string.IsNullOrWhiteSpace(InitData.wzf_wxpay_serverip))
                 {
@@ -149,6 +153,7 @@ namespace FaceRecognition
                     fims.id = "wzf_wxpay_serverip";
                     fims.setValue = InitData.wzf_wxpay_serverip;
                     lstInit.Add(fims);
+                    data.Data = lstInit;
                 }
                 if (!string.IsNullOrWhiteSpace(InitData.branchNo))
                 {
@@ -156,6 +161,7 @@ namespace FaceRecognition
                     fims.id = "branchNo";
                     fims.setValue = InitData.branchNo;
                     lstInit.Add(fims);
+                    data.Data = lstInit;
                 }
                 if (!string.IsNullOrWhiteSpace(InitData.branchName))
                 {
@@ -163,6 +169,7 @@ namespace FaceRecognition
                     fims.id = "branchName";
                     fims.setValue = InitData.branchName;
                     lstInit.Add(fims);
+                    data.Data = lstInit;
                 }
                 if (!string.IsNullOrWhiteSpace(InitData.posId))
                 {
@@ -594,7 +601,7 @@ namespace FaceRecognition
                 string operdate, webAddress;
                 operdate = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff");
                 webAddress = string.Format("http://online.example/api/online4/index?no={0}&username={1}&posno={2}&product={3}&version={4}&operdate={5}",
-                    no, username, posno, product, version, operdate);
+                    WebUtility.UrlEncode(no), WebUtility.UrlEncode(username), WebUtility.UrlEncode(posno), WebUtility.UrlEncode(product), WebUtility.UrlEncode(version), WebUtility.UrlEncode(operdate));
                 GetHttpResponse(webAddress);
             }
             catch { }
@@ -646,9 +653,7 @@ namespace FaceRecognition
                 {
                     using (System.IO.FileStream f = System.IO.File.Create(fileName, (int)fs.Length))
                     {
-                        byte[] buffer = new byte[fs.Length];
-                        fs.Read(buffer, 0, buffer.Length);
-                        f.Write(buffer, 0, buffer.Length);
+                        fs.CopyTo(f);
                     }
                 }
             }
@@ -680,6 +685,7 @@ namespace FaceRecognition
 
                 }
             }
+            System.IO.File.Delete(fileName);
             return "1.0.0";
         }
 
@@ -715,7 +721,7 @@ namespace FaceRecognition
                 }
 
             }
-            return 0;
+            return ver1Arr.Length < ver2Arr.Length ? -1 : 0;
         }
 
         public static void UpdateAPK(string Path, string ApkVersion, string ipAddress)

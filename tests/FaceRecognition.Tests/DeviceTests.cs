@@ -40,10 +40,13 @@ namespace FaceRecognition.Tests
         public void InitSendsTheSettingsAndReturnsTheDeviceVersion(string device)
         {
             StandIn.Start("PayDevice", Person, "127.0.0.1", 8090);
-            var reply = new FaceManagerFactory().GetFaceManagerForPB(device).InitPB("posId\u0003000202\u0002branchName\u0003Main\u0002ipAddress\u0003127.0.0.1");
+            string password = "pw-" + Guid.NewGuid().ToString("N");
+            var reply = new FaceManagerFactory().GetFaceManagerForPB(device).InitPB("posId\u0003000202\u0002branchName\u0003Main\u0002dbPwd\u0003" + password + "\u0002ipAddress\u0003127.0.0.1");
             Assert.True(reply.status);
             Assert.Equal("1.0.0", reply.MsgData.app_version);
-            Assert.Equal(new JObject { ["posId"] = "000202", ["branchName"] = "Main" }, State()["init"]);
+            Assert.Equal(new JObject { ["posId"] = "000202", ["branchName"] = "Main", ["dbPwd"] = password }, State()["init"]);
+            // The settings reach the device, not the log.
+            Assert.DoesNotContain(password, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FaceLog", "FaceLog_" + DateTime.Now.ToString("yyyyMMdd") + ".txt")));
         }
 
         [Theory]
@@ -151,6 +154,21 @@ namespace FaceRecognition.Tests
             clear.Wait();
             Assert.False(reply.status);
             Assert.Null(reply.UidOrFaceCode);
+
+            // The same when the polling is stopped here while the device still waits for the face.
+            var stop = Task.Run(() =>
+            {
+                for (int i = 0; i < 50 && (int)State()["vipWaits"] < 0; i++)
+                {
+                    Thread.Sleep(50);
+                }
+                Thread.Sleep(500);
+                FaceManagerEjetonForPB.QueryIng = false;
+            });
+            reply = manager.VipIdentifyPB();
+            stop.Wait();
+            Assert.False(reply.status);
+            Assert.Null(reply.UidOrFaceCode);
         }
 
         [Fact]
@@ -206,6 +224,8 @@ namespace FaceRecognition.Tests
         [InlineData("WXFrog", "1.0.0", 0)]
         [InlineData("Ejeton", "1.0.1", 1)]
         [InlineData("Ejeton", "1.0.0", 0)]
+        [InlineData("AliDragonfly", "1.0.1", 1)]
+        [InlineData("AliDragonfly", "1.0.0", 0)]
         public void UpdateAPKSendsOnlyANewerApk(string device, string apkVersion, int uploads)
         {
             StandIn.Start("PayDevice", Person, "127.0.0.1", 8090);
@@ -217,14 +237,8 @@ namespace FaceRecognition.Tests
             }
             long size = new FileInfo(apk).Length;
             int before = State()["updates"].Count();
-            if (device == "WXFrog")
-            {
-                FaceManagerForgForPB.UpdateAPK(apk, "1.0.0", "127.0.0.1");
-            }
-            else
-            {
-                FaceManagerEjetonForPB.UpdateAPK(apk, "1.0.0", "127.0.0.1");
-            }
+            Action<string, string, string> update = device == "WXFrog" ? FaceManagerForgForPB.UpdateAPK : device == "Ejeton" ? (Action<string, string, string>)FaceManagerEjetonForPB.UpdateAPK : FaceManagerDragonflyForPB.UpdateAPK;
+            Assert.True(Task.Run(() => update(apk, "1.0.0", "127.0.0.1")).Wait(20000), "the upgrade check waits on nobody");
             File.Delete(apk);
             JToken updates = State()["updates"];
             Assert.Equal(before + uploads, updates.Count());
