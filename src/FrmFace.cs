@@ -271,6 +271,8 @@ namespace FaceRecognition
                     if (func == null)
                     {
                         msg = "接口未实现";
+                        flpMain.Refresh();
+                        btnDo.Enabled = true;
                         return;
                     }
                     success = true;

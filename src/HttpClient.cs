@@ -105,8 +105,9 @@ namespace FaceRecognition
                 else
                     httpWebRequest.Method = "GET";
                 // The content type follows the vendor model: form encoding for this model,
-                // multipart for FormData, and JSON for DeepGlint and every other model; Accept is
-                // JSON in every case.
+                // multipart for FormData (its boundary read from the body's first line, which the
+                // caller writes as --boundary), and JSON for DeepGlint and every other model;
+                // Accept is JSON in every case.
                 if (modelType == ModelType.Reconova)
                 {
                     httpWebRequest.ContentType = "application/x-www-form-urlencoded";
@@ -114,7 +115,7 @@ namespace FaceRecognition
                 }
                 else if (modelType == ModelType.FormData)
                 {
-                    httpWebRequest.ContentType = " multipart/form-data";
+                    httpWebRequest.ContentType = "multipart/form-data; boundary=" + data.Substring(2, data.IndexOf("\r\n") - 2);
                     httpWebRequest.Accept = "application/json";
                 }
                 else if(modelType == ModelType.DeepGlint)
@@ -216,7 +217,8 @@ namespace FaceRecognition
                 }
                 else if (modelType == ModelType.FormData)
                 {
-                    httpWebRequest.ContentType = " multipart/form-data";
+                    string head = Encoding.UTF8.GetString(data, 0, Math.Min(data.Length, 74));
+                    httpWebRequest.ContentType = "multipart/form-data; boundary=" + head.Substring(2, head.IndexOf("\r\n") - 2);
                     httpWebRequest.Accept = "application/json";
                 }
                 else if (modelType == ModelType.DeepGlint)

@@ -39,7 +39,8 @@ namespace FaceRecognition
         {
             set
             {
-                lastImage = myImage;
+                if (value != myImage)
+                    lastImage = myImage;
                 this.myImage = value;
 
             }

@@ -269,7 +269,7 @@ namespace FaceRecognition.Model
                 }
                 else {
                     paramDic.TryGetValue("face_device_type", out setV);
-                    switch (setV.Trim()) {
+                    switch (setV?.Trim()) {
                         case "1"://强机
                             result.DeviceType = DeviceType.qiangji;
                             break;
@@ -365,7 +365,7 @@ namespace FaceRecognition.Model
                     }
                     else if (item.Key == "face_time_space") {
                         text = item.Value.Trim();
-                        timeSpace = SISString.TryInt(text, timeSpace);
+                        TimeSpace = SISString.TryInt(text, timeSpace);
                     }
                     else if (item.Key == "face_device_type") {
                         text = item.Value.Trim();

@@ -52,7 +52,7 @@ namespace RSFaceSDK
             try
             {
                 RSFaceCaptureSDK.rsFaceSetCaptureFrameCallback(rsHandle, null, IntPtr.Zero);
-                initState = RSFaceCaptureSDK.rsFaceCaptureUnInit(out rsHandle);
+                initState = RSFaceCaptureSDK.rsFaceCaptureUnInit(out rsHandle) == 0 ? -1 : initState;
             }
             catch (Exception ex)
             {

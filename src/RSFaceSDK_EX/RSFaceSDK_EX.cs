@@ -96,9 +96,9 @@ namespace RSFaceSDK_EX
 
         public int CreateCustomer(Mat MatImage, FaceSettingData SettingData, string CaptureAt, ref string person_uuid, ref int errMsg)
         {
+            IntPtr rsHandle = IntPtr.Zero;//SDK使用上下文
             try
             {
-                IntPtr rsHandle = IntPtr.Zero;//SDK使用上下文
                 admin_s admin = new admin_s();
                 admin.phone = SettingData.Acc;
                 admin.password = SettingData.Pwd;
@@ -134,6 +134,7 @@ namespace RSFaceSDK_EX
                 if (rst != 0)
                 {
                     errMsg = rst;
+                    rsFacePortalLogout(ref rsHandle);
                     return -3;
                 }
                 //判断是否有人脸，如果有则退出云平台，返回
@@ -161,11 +162,13 @@ namespace RSFaceSDK_EX
                 if (rst != 0)
                 {
                     errMsg = rst;
+                    rsFacePortalLogout(ref rsHandle);
                     return -4;
                 }
                 person_uuid = customer.person_uuid;
                 if (person_uuid.Length < 1)
                 {
+                    rsFacePortalLogout(ref rsHandle);
                     return -11;
                 }
 
@@ -181,6 +184,7 @@ namespace RSFaceSDK_EX
             }
             catch (Exception ex)
             {
+                if (rsHandle != IntPtr.Zero) rsFacePortalLogout(ref rsHandle);
                 LogWriter.WriteErrLog("FacePortalSDK.CreateCustomer人脸注册异常", ex);
                 return -100;
             }
@@ -190,9 +194,9 @@ namespace RSFaceSDK_EX
 
         public int RegisterDevice(FaceSettingData SettingData, ref string errmsg)
         {
+            IntPtr rsHandle = IntPtr.Zero;//SDK使用上下文
             try
             {
-                IntPtr rsHandle = IntPtr.Zero;//SDK使用上下文
                 admin_s admin = new admin_s();
                 admin.phone = SettingData.Acc;
                 admin.password = SettingData.Pwd;
@@ -210,6 +214,7 @@ namespace RSFaceSDK_EX
                 dev.shop_id = Convert.ToInt32(SettingData.ShopId);
                 rst = 100;
                 rst = rsFacePortalRegisterDevice(rsHandle, ref dev);
+                rsFacePortalLogout(ref rsHandle);
                 if (rst != 0)
                 {
                     errmsg = "硬件注册失败 " + rst.ToString();
@@ -219,6 +224,7 @@ namespace RSFaceSDK_EX
             catch (Exception ex)
             {
                 errmsg = "硬件注册异常：" + ex.Message;
+                if (rsHandle != IntPtr.Zero) rsFacePortalLogout(ref rsHandle);
                 LogWriter.WriteErrLog("硬件注册异常", ex);
                 return -100;
             }
@@ -245,11 +251,11 @@ namespace RSFaceSDK_EX
         {
             string MacAddress = string.Empty;
 
-            ManagementClass mc;
-            mc = new ManagementClass("Win32_NetworkAdapterConfiguration");
-            ManagementObjectCollection moc = mc.GetInstances();
+            using (ManagementClass mc = new ManagementClass("Win32_NetworkAdapterConfiguration"))
+            using (ManagementObjectCollection moc = mc.GetInstances())
             foreach (System.Management.ManagementObject mo in moc)
             {
+                using (mo)
                 if (mo["IPEnabled"].ToString() == "True")
                 {
                     MacAddress = mo["MacAddress"].ToString();

@@ -8,7 +8,7 @@
 // Snaps of today for the device, in the order given (the last newest), then a repeat of the first msgid and one
 // without faceFrame. A registered member is seen again: a new snap whose msgid is its customerNo.
 // Each call but the token carries key = lowercase MD5 (UTF-8) of the other parameters, key=value joined by & in
-// alphabetical order; the body is the client's, not URL-encoded.
+// alphabetical order, taken from the form body's decoded values.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -127,9 +127,9 @@ namespace ReconovaServer
 
         private static JToken Answer(HttpListenerRequest req, string path, string body, ref int status)
         {
-            // The client sends key=value pairs joined by &, values as they are (no URL encoding).
+            // The client sends a form body (application/x-www-form-urlencoded): key=value pairs joined by &.
             var f = body.Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries).Select(p => p.Split(new[] { '=' }, 2))
-                .ToDictionary(p => p[0], p => p.Length > 1 ? p[1] : "");
+                .ToDictionary(p => p[0], p => p.Length > 1 ? WebUtility.UrlDecode(p[1]) : "");
             Func<string, string> F = k => { string v; return f.TryGetValue(k, out v) ? v : ""; };
             if (path == "oauthAction!token.action")
             {

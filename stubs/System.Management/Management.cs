@@ -1,5 +1,5 @@
-// Stand-in for System.Management (WMI): only what FacePortalSDK.GetMacAdd calls. The class
-// Win32_NetworkAdapterConfiguration is answered from this machine's network interfaces.
+// Stand-in for System.Management (WMI): only what FacePortalSDK.GetMacAdd calls, Dispose releasing nothing.
+// The class Win32_NetworkAdapterConfiguration is answered from this machine's network interfaces.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -8,7 +8,7 @@ using System.Net.NetworkInformation;
 
 namespace System.Management
 {
-    public class ManagementClass
+    public class ManagementClass : IDisposable
     {
         private readonly string path;
 
@@ -33,18 +33,24 @@ namespace System.Management
             }
             return new ManagementObjectCollection(list);
         }
+
+        public void Dispose() { }
     }
 
-    public class ManagementObjectCollection : ReadOnlyCollection<ManagementObject>
+    public class ManagementObjectCollection : ReadOnlyCollection<ManagementObject>, IDisposable
     {
         internal ManagementObjectCollection(IList<ManagementObject> list) : base(list) { }
+
+        public void Dispose() { }
     }
 
-    public class ManagementObject
+    public class ManagementObject : IDisposable
     {
         // WMI property names are case-insensitive.
         internal readonly Dictionary<string, object> Properties = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
         public object this[string propertyName] => Properties[propertyName];
+
+        public void Dispose() { }
     }
 }

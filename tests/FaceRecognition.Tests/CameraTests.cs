@@ -148,5 +148,14 @@ namespace FaceRecognition.Tests
             Assert.Equal(code, new RSFaceSDK_EX.FacePortalSDK().RegisterDevice(setting, ref msg));
             Assert.Equal(code == 0 ? string.Empty : "用户名或密码错误 -1", msg);
         }
+
+        [Fact]
+        public void UsbCaptureSdkIsNotUsedAfterItsUninit()
+        {
+            RSFaceSDK.RSFaceCaptureSDK sdk = new RSFaceSDK.RSFaceCaptureSDK((obj, images, count, result) => 0);
+            sdk.Unit();
+            Assert.Equal(string.Empty, sdk.GetVersion());
+            Assert.Equal(-1, sdk.StartFaceCapture(IntPtr.Zero));
+        }
     }
 }

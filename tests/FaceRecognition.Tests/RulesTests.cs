@@ -1,6 +1,7 @@
 using FaceRecognition;
 using FaceRecognition.Model;
 using System.Collections.Generic;
+using System.Drawing;
 using Xunit;
 
 namespace FaceRecognition.Tests
@@ -51,6 +52,20 @@ namespace FaceRecognition.Tests
             Assert.Equal(mime, new FileItem("a.bin", content).GetMimeType());
         }
 
+        [Fact]
+        public void PicButtonKeepsShowingAnImageGivenTwice()
+        {
+            using (Bitmap image = new Bitmap(8, 8))
+            using (Bitmap canvas = new Bitmap(20, 20))
+            using (PicButton button = new PicButton { Width = 20, Height = 20 })
+            {
+                button.MyImage = image;
+                button.MyImage = image;
+                button.DrawToBitmap(canvas, new Rectangle(0, 0, 20, 20));
+                Assert.Equal(8, image.Width);
+            }
+        }
+
         [Theory]
         [InlineData("1", "2", ModelType.ReadSense, DeviceType.dianji)]
         [InlineData("readsense", "1", ModelType.ReadSense, DeviceType.qiangji)]
@@ -59,9 +74,15 @@ namespace FaceRecognition.Tests
         [InlineData("2", "2", ModelType.Reconova, DeviceType.qiangji)]
         [InlineData("3", "2", ModelType.DeepGlint, DeviceType.DeepGlint)]
         [InlineData("9", "9", ModelType.NONE, DeviceType.qiangji)]
+        [InlineData("1", null, ModelType.ReadSense, DeviceType.qiangji)]
         public void SettingsMapModelAndDeviceCodes(string model, string device, ModelType modelType, DeviceType deviceType)
         {
-            var setting = FaceSettingData.DicToSettingData(new Dictionary<string, string> { { "face_model_type", model }, { "face_device_type", device }, { "face_url", "http://127.0.0.1:1" } });
+            var dic = new Dictionary<string, string> { { "face_model_type", model }, { "face_url", "http://127.0.0.1:1" } };
+            if (device != null)
+            {
+                dic.Add("face_device_type", device);
+            }
+            var setting = FaceSettingData.DicToSettingData(dic);
             Assert.Equal(modelType, setting.ModelType);
             Assert.Equal(deviceType, setting.DeviceType);
             Assert.Equal("http://127.0.0.1:1/", setting.Url);

@@ -245,7 +245,7 @@ namespace FaceRecognition.Func.ReadSense
 
 
                 //年龄段
-                List<AgeData> ads = null;
+                List<AgeData> ads = new List<AgeData>();
                 if (statusIsOk)
                 {
                     try
@@ -284,7 +284,7 @@ namespace FaceRecognition.Func.ReadSense
                 }
 
                 //性别数据
-                SexData sd = null;
+                SexData sd = new SexData();
                 if (statusIsOk)
                 {
                     try
@@ -348,6 +348,7 @@ namespace FaceRecognition.Func.ReadSense
                     }
                     catch (Exception err)
                     {
+                        r.Msg = "获取统计数据失败";
                         LogWriter.WriteErrLog("获取统计数据方法调用回调委托出错", err);
                     }
                 }

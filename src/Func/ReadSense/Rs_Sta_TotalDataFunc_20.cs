@@ -108,7 +108,7 @@ namespace FaceRecognition.Func.ReadSense
                             {
                                 resData_1 = HttpClient.DeserializeObject<DownInfo<List<AllCountData>>>(res);
                             }
-                            foreach (var item in resData_1.Data)
+                            foreach (var item in resData_1?.Data ?? new List<AllCountData>())
                             {
                                 string dtValue = Convert.ToDateTime(item.time).ToString("HH");
                                 if (dtValue == "00" || dtValue == "01")

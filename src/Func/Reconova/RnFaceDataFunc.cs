@@ -114,9 +114,12 @@ namespace FaceRecognition.Func.Reconova
 
                     r.Data = fds;
                     r.Msg = rfr.message;
+                    r.Status = FuncResultStatus.Success;
                 }
-
-                r.Status = FuncResultStatus.Success;
+                else
+                {
+                    r.Msg = "未收到返回数据";
+                }
             }
             catch (Exception err)
             {

@@ -63,11 +63,11 @@ namespace FaceRecognition.Func.Reconova.Register
                 sb.Append("&password=");
                 sb.Append(param.FaceSettingData.Pwd);
                 sb.Append("&personName=");
-                sb.Append(param.VipData.VipName);
+                sb.Append(System.Net.WebUtility.UrlEncode(param.VipData.VipName));
                 sb.Append("&personTypeId=");
                 sb.Append(param.VipData.personTypeId);
                 sb.Append("&phone=");
-                sb.Append(param.VipData.phone);
+                sb.Append(System.Net.WebUtility.UrlEncode(param.VipData.phone));
                 sb.Append("&phoneNo=");
                 sb.Append(param.FaceSettingData.Acc);
                 sb.Append("&vi=");
