@@ -32,12 +32,12 @@ namespace FaceRecognition
     public class FrmMicroFaceV2 : Form
     {
         /// <summary>
-        /// Tracking socket, created on m_thread and closed by btnCancel_Click.
+        /// Tracking socket, created on m_thread and closed by btnCancel_Click (or Dispose).
         /// </summary>
         WebSocket ws;
         /// <summary>
         /// Recognition socket, created only when Isreg is false; it is closed by btnCancel_Click
-        /// and by timer_InReg_Tick.
+        /// (or Dispose) and by timer_InReg_Tick.
         /// </summary>
         WebSocket wsReg;
         /// <summary>
@@ -60,8 +60,9 @@ namespace FaceRecognition
         private bool _img_flag = false;
         /// <summary>
         /// Face rectangle in stream pixel coordinates; written on the socket thread and read by
-        /// Cam_ImageGrabbed.
+        /// Cam_ImageGrabbed, both under imgLock so a read never mixes two messages.
         /// </summary>
+        private readonly object imgLock = new object();
         private int img_left { get; set; }
         private int img_top { get; set; }
         private int img_width { get; set; }
@@ -184,7 +185,7 @@ namespace FaceRecognition
             {
                 LogWriter.WriteErrLog("开启摄像头异常", ex);
 
-                lbl_Msg.Text = "开启摄像头异常，" + ex;
+                ShowMsg("开启摄像头异常，" + ex);
             }
         }
 
@@ -219,8 +220,8 @@ namespace FaceRecognition
                     Directory.CreateDirectory(path2);
                 }
 
-                // The crop was taken after the white box was drawn on the frame, so the saved
-                // image can include the box lines.
+                // The crop is taken before the white box is drawn on the frame, so the saved
+                // image has no box lines.
                 FaceImage.Save(path3);
 
                 inRegister = false;
@@ -263,22 +264,30 @@ namespace FaceRecognition
             {
                 // Every frame lands in the shared frame Mat before any drawing happens.
                 capture.Retrieve(frame, 0);
+                // 被替换的人脸照片，在界面线程上释放(注册点击也在界面线程，保存时不会被释放)
+                Image oldFace = null;
 
                 if (Img_flag)
                 {
-                    Rectangle rect = new Rectangle(img_left, img_top, img_width, img_height);
+                    Rectangle rect;
+                    lock (imgLock)
+                    {
+                        rect = new Rectangle(img_left, img_top, img_width, img_height);
+                    }
                     // Widens the tracked box by a factor of 0.2 so the crop includes some margin
                     // around the face (see ExpandRect).
                     Rectangle rectExp = ExpandRect(rect, 0.2, frame.Width, frame.Height);
 
-                    // 将矩形框在Image中划出来
-                    CvInvoke.Rectangle(frame, rectExp, new MCvScalar(255, 255, 255), 3, LineType.EightConnected, 0);
-
-                    // 通过截取矩形框把照片捕捉到另外一个图像矩阵中
+                    // 通过截取矩形框把照片捕捉到另外一个图像矩阵中(先截取再画框，照片不带框线)
                     Mat roifr = new Mat(frame, rectExp);
 
                     // 实时显示捕捉到的照片
+                    oldFace = FaceImage;
                     FaceImage = roifr.Bitmap;
+                    roifr.Dispose();
+
+                    // 将矩形框在Image中划出来
+                    CvInvoke.Rectangle(frame, rectExp, new MCvScalar(255, 255, 255), 3, LineType.EightConnected, 0);
                 }
 
                 // 画面正常显示
@@ -287,24 +296,44 @@ namespace FaceRecognition
                 // Scaled to the control size so the display fills pic_face whatever the stream
                 // resolution.
                 CvInvoke.Resize(frame, framResize, new Size(pic_face.Width, pic_face.Height), 0, 0, Inter.Linear);
+                Bitmap bitmap = framResize.Bitmap;
+                framResize.Dispose();
+                Image image;
 
                 // The registering text takes precedence over the recognising text.
                 if (inRegister)
                 {
-                    pic_face.Image = AddTextToImg(framResize.Bitmap, "正在注册...");
+                    image = AddTextToImg(bitmap, "正在注册...");
                 }
                 else if (inRecognition)
                 {
-                    pic_face.Image = AddTextToImg(framResize.Bitmap, "正在识别...");
+                    image = AddTextToImg(bitmap, "正在识别...");
                 }
                 else
                 {
-                    pic_face.Image = framResize.Bitmap;
+                    image = bitmap;
                 }
+
+                if (image != bitmap)
+                {
+                    bitmap.Dispose();
+                }
+
+                // 画面回调在采集线程上：经BeginInvoke(不等待，关闭窗体时不会互等)在界面线程换上新画面，并释放旧画面和旧照片
+                this.BeginInvoke(new Action(() =>
+                {
+                    Image old = pic_face.Image;
+                    pic_face.Image = image;
+                    old.Dispose();
+                    if (oldFace != null)
+                    {
+                        oldFace.Dispose();
+                    }
+                }));
             }
             catch (Exception ex)
             {
-                lbl_Msg.Text = "画面回调异常，" + ex;
+                ShowMsg("画面回调异常，" + ex);
             }
         }
 
@@ -342,10 +371,13 @@ namespace FaceRecognition
                         string[] s = point.Split(',');
 
                         // (x,y,x2,y2) --> (x,y,width,height)
-                        img_left = Convert.ToInt32(s[0].Trim());
-                        img_top = Convert.ToInt32(s[1].Trim());
-                        img_width = Convert.ToInt32(s[2].Trim()) - img_left;
-                        img_height = Convert.ToInt32(s[3].Trim()) - img_top;
+                        lock (imgLock)
+                        {
+                            img_left = Convert.ToInt32(s[0].Trim());
+                            img_top = Convert.ToInt32(s[1].Trim());
+                            img_width = Convert.ToInt32(s[2].Trim()) - img_left;
+                            img_height = Convert.ToInt32(s[3].Trim()) - img_top;
+                        }
 
                         // 开启绘制
                         Img_flag = true;
@@ -353,7 +385,7 @@ namespace FaceRecognition
                 }
                 catch (Exception ex)
                 {
-                    lbl_Msg.Text = "追踪推送异常，" + ex;
+                    ShowMsg("追踪推送异常，" + ex);
                 }
             };
 
@@ -441,6 +473,30 @@ namespace FaceRecognition
         }
 
         /// <summary>
+        /// 显示错误信息：lbl_Msg设计为隐藏，写入时显示；其他线程经BeginInvoke(不等待)转到界面线程，
+        /// 窗体未创建或已关闭时不显示
+        /// </summary>
+        private void ShowMsg(string msg)
+        {
+            try
+            {
+                if (this.Created && !this.IsDisposed)
+                {
+                    if (this.InvokeRequired)
+                    {
+                        this.BeginInvoke(new Action<string>(ShowMsg), msg);
+                    }
+                    else
+                    {
+                        lbl_Msg.Visible = true;
+                        lbl_Msg.Text = msg;
+                    }
+                }
+            }
+            catch { }
+        }
+
+        /// <summary>
         /// Draws the text centred on a filled box at a fixed pixel position (331, 255, size 206×40)
         /// of the resized frame, so the box does not move when the control changes size. Empty
         /// text, or any exception, returns the input bitmap unchanged.
@@ -482,6 +538,12 @@ namespace FaceRecognition
                 // box.
                 g.FillRectangle(backBrush, x, y, 206, 40);
                 g.DrawString(text, font, drawBrush, drawRect, drawFormat);
+
+                g.Dispose();
+                font.Dispose();
+                drawBrush.Dispose();
+                backBrush.Dispose();
+                drawFormat.Dispose();
 
                 return bitmap;
             }
@@ -537,7 +599,7 @@ namespace FaceRecognition
                 }
                 catch (Exception ex)
                 {
-                    lbl_Msg.Text = "识别推送异常，" + ex;
+                    ShowMsg("识别推送异常，" + ex);
                 }
             };
 
@@ -654,14 +716,30 @@ namespace FaceRecognition
         private Label lbl_Msg;
 
         /// <summary>
-        /// Only the designer components are released here; the capture, sockets and threads are
-        /// stopped in btnCancel_Click.
+        /// Releases the designer components, and the capture and sockets also when the form was
+        /// closed another way than btnCancel_Click (keyboard, owner). The threads end by themselves
+        /// once they have sent their start commands.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
             if (disposing && components != null)
             {
                 components.Dispose();
+            }
+
+            if (disposing && capture != null)
+            {
+                capture.Dispose();
+            }
+
+            if (disposing && ws != null)
+            {
+                ws.CloseAsync();
+            }
+
+            if (disposing && wsReg != null)
+            {
+                wsReg.CloseAsync();
             }
 
             base.Dispose(disposing);

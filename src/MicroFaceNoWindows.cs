@@ -134,12 +134,15 @@ namespace FaceRecognition
         /// </summary>
         private void CameraRecog()
         {
-            if (null == MatImage)
+            //取走当前抓拍图像：抓拍线程随后只换上新图像，不再改动或释放这一张
+            Mat matImage = Interlocked.Exchange(ref MatImage, null);
+            if (null == matImage)
             {
                 return;
             }
             if (m_judge)
             {
+                matImage.Dispose();
                 return;
             }
 
@@ -162,12 +165,14 @@ namespace FaceRecognition
                 {
                     System.IO.Directory.CreateDirectory(Application.StartupPath + "\\MicroFaceLog\\" + DateTime.Now.ToString("yyyy-MM-dd"));
                 }
-                Image _ImageX = this.MatImage.Bitmap;
+                Image _ImageX = matImage.Bitmap;
 
                 //图片由GDI+本地保存，不经过MONO_IOMAP，路径用本机分隔符
                 var _path = System.IO.Path.Combine(Application.StartupPath, "MicroFaceLog", DateTime.Now.ToString("yyyy-MM-dd"), DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".jpg");
 
                 _ImageX.Save(_path);
+                _ImageX.Dispose();
+                matImage.Dispose();
 
                 Mat _mat = CvInvoke.Imread(_path, Emgu.CV.CvEnum.LoadImageType.Color);
 
@@ -260,15 +265,17 @@ namespace FaceRecognition
                         }
                         Thread.Sleep(50);
                     }
-                    capTure.Unit();
                 }
+                //开启失败也注销SDK，并释放本对象的句柄
+                capTure.Unit();
+                handle.Free();
 
                 GC.Collect();
                 #endregion
             }
             catch (Exception ex)
             {
-
+                LogWriter.WriteErrLog("USB摄像头抓拍异常", ex);
             }
             //摄像头注销后才算关闭
             _isClosed = true;
@@ -319,15 +326,17 @@ namespace FaceRecognition
 
                         Mat matRegion = new Mat(_MatX, rectx);
 
+                        //换上新图像并释放旧图像(识别已取走的由识别释放)
                         if (!mainUi.m_judge)
                         {
                             capture_at = m_Result[i].capture_at;
-                            MatImage = matRegion;
+                            Interlocked.Exchange(ref MatImage, matRegion)?.Dispose();
                         }
                         else
                         {
                             capture_at = null;
-                            MatImage = null;
+                            matRegion.Dispose();
+                            Interlocked.Exchange(ref MatImage, null)?.Dispose();
                         }
 
 
@@ -362,23 +371,30 @@ namespace FaceRecognition
                 else
                 {
                     capture_at = null;
-                    MatImage = null;
+                    Interlocked.Exchange(ref MatImage, null)?.Dispose();
                 }
                 #endregion
                 Mat MatShowImg = new Mat();
                 CvInvoke.Resize(_MatX, MatShowImg, new Size(861, 526));
+                _MatX.Dispose();
                 #region 是否显示
 
                 #region 正在识别
                 if (Waiting)
                 {
-                    AddTextToImg(MatShowImg.Bitmap, "正在识别，请稍后...");
+                    using (Bitmap waitBitmap = MatShowImg.Bitmap)
+                    {
+                        AddTextToImg(waitBitmap, "正在识别，请稍后...").Dispose();
+                    }
+                    MatShowImg.Dispose();
 
                     return 0;
                 }
                 #endregion
 
                 Bitmap showBitmap = MatShowImg.Bitmap;
+                showBitmap.Dispose();
+                MatShowImg.Dispose();
                 return 0;
                 #endregion
 
@@ -433,6 +449,10 @@ namespace FaceRecognition
 
             g.DrawString(text, font, fb, rect, strFormat);//坐标对应
             g.Dispose();
+            font.Dispose();
+            fb.Dispose();
+            fbb.Dispose();
+            strFormat.Dispose();
             return bitmap;
 
         }

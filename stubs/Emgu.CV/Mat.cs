@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 
 namespace Emgu.CV
 {
-    public class Mat
+    public class Mat : IDisposable
     {
         private byte[] data = new byte[0];
         private GCHandle pin;
@@ -26,6 +26,18 @@ namespace Emgu.CV
         ~Mat()
         {
             if (pin.IsAllocated) pin.Free();
+        }
+
+        /// <summary>Releases the pixels (Emgu.CV frees the native matrix); the Mat is empty afterwards.</summary>
+        public void Dispose()
+        {
+            lock (this)
+            {
+                if (pin.IsAllocated) pin.Free();
+                data = new byte[0];
+                Width = Height = 0;
+            }
+            GC.SuppressFinalize(this);
         }
 
         public int Width { get; private set; }

@@ -1,5 +1,6 @@
 using FaceRecognition.Model;
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -60,8 +61,8 @@ namespace FaceRecognition.Tests
             return uuid;
         }
 
-        /// <summary>Runs a camera job on its own thread for at most 20 s, pressing the window's register button as the cashier would when asked.</summary>
-        private static FaceDataPB Run(Func<FaceDataPB> job, bool pressRegister = false)
+        /// <summary>Runs a camera job on its own thread for at most 20 s; every half second the cashier (if given) acts on the open window.</summary>
+        private static FaceDataPB Run(Func<FaceDataPB> job, Action<Form> cashier = null)
         {
             FaceDataPB result = null;
             Thread thread = new Thread(() => result = job()) { IsBackground = true };
@@ -69,9 +70,9 @@ namespace FaceRecognition.Tests
             thread.Start();
             for (int i = 0; i < 40 && !thread.Join(500); i++)
             {
-                if (pressRegister)
+                if (cashier != null)
                 {
-                    EachForm(form => ((Button)form.Controls.Find("btn_recog", true)[0]).PerformClick());
+                    EachForm(cashier);
                 }
             }
             if (thread.IsAlive)
@@ -81,6 +82,12 @@ namespace FaceRecognition.Tests
                 Assert.True(false, "the camera job did not end");
             }
             return result;
+        }
+
+        /// <summary>The cashier presses 人脸注册 (ignored until a face is boxed).</summary>
+        private static void Press(Form form)
+        {
+            ((Button)form.Controls.Find("btn_recog", true)[0]).PerformClick();
         }
 
         private static void EachForm(Action<Form> action)
@@ -110,13 +117,41 @@ namespace FaceRecognition.Tests
         public void MicroCameraV2RegistrationSavesThePictureAndRegistersItOnTheCamera()
         {
             StartCamera();
-            FaceDataPB registered = Run(() => api.RegisterFacePB(V2(), new VipData { VipName = "李四", phone = "13900000000" }), true);
+            FaceDataPB registered = Run(() => api.RegisterFacePB(V2(), new VipData { VipName = "李四", phone = "13900000000" }), Press);
             Assert.True(File.Exists(registered.PicUrl), registered.ErrMsg);
             using (Image picture = Image.FromFile(registered.PicUrl))
             {
                 Assert.True(picture.Width > 0);
             }
             Assert.Equal(registered.FaceID, Run(() => api.GetFaceDataPB(V2(), null)).FaceID);
+        }
+
+        [Fact]
+        public void MicroCameraV2WindowShowsFramesOnItsOwnThreadAndReleasesReplacedOnes()
+        {
+            StartCamera();
+            List<Image> shown = new List<Image>();
+            string errors = string.Empty;
+            // as under a debugger: a control touched from another thread than its own throws
+            Control.CheckForIllegalCrossThreadCalls = true;
+            try
+            {
+                Run(() => api.RegisterFacePB(V2(), new VipData { VipName = "李四", phone = "13900000000" }), form =>
+                {
+                    errors += form.Controls.Find("lbl_Msg", true)[0].Text;
+                    shown.Add(((PictureBox)form.Controls.Find("pic_face", true)[0]).Image);
+                    if (shown.Count >= 3)
+                    {
+                        Press(form);
+                    }
+                });
+            }
+            finally
+            {
+                Control.CheckForIllegalCrossThreadCalls = false;
+            }
+            Assert.Equal(string.Empty, errors);
+            Assert.Throws<ArgumentException>(() => shown[1].Width);
         }
 
         [Fact]
