@@ -217,6 +217,7 @@ namespace FaceRecognition
                 }
                 else if (modelType == ModelType.FormData)
                 {
+                    // The body's first line is --boundary and a line break: at most 2 + 70 + 2 bytes.
                     string head = Encoding.UTF8.GetString(data, 0, Math.Min(data.Length, 74));
                     httpWebRequest.ContentType = "multipart/form-data; boundary=" + head.Substring(2, head.IndexOf("\r\n") - 2);
                     httpWebRequest.Accept = "application/json";
