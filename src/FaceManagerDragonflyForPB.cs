@@ -172,7 +172,7 @@ namespace FaceRecognition
 
                 Action act = () =>
                 {
-                    AliTinyAPI.AsyncSend2Com(100, _sendData);
+                    AliTinyAPI.AsyncSend2Com((int)EnumAliTinyCmd.TINY_APP, _sendData);
                 };
                 act.BeginInvoke(null, null);
 
@@ -223,7 +223,7 @@ namespace FaceRecognition
 
                 Action act = () =>
                 {
-                    AliTinyAPI.AsyncSend2Com(100, _sendData);
+                    AliTinyAPI.AsyncSend2Com((int)EnumAliTinyCmd.TINY_APP, _sendData);
                 };
                 act.BeginInvoke(null, null);
 
@@ -259,7 +259,7 @@ namespace FaceRecognition
                 LogWriter.WriteLog("会员识别请求:" + _sendData);
 
                 StringBuilder _result_info = new StringBuilder(2048);
-                int s = AliTinyAPI.Send2comAndRead(100, _sendData, _result_info, 2048, 21 * 1000);
+                int s = AliTinyAPI.Send2comAndRead((int)EnumAliTinyCmd.TINY_APP, _sendData, _result_info, 2048, 21 * 1000);
                 LogWriter.WriteLog("会员识别响应:" + s.ToString() + "，" + _result_info.ToString());
                 if (s != 0)
                 {
@@ -314,7 +314,7 @@ namespace FaceRecognition
 
                 Action act = () =>
                 {
-                    AliTinyAPI.AsyncSend2Com(100, _sendData);
+                    AliTinyAPI.AsyncSend2Com((int)EnumAliTinyCmd.TINY_APP, _sendData);
                 };
                 act.BeginInvoke(null, null);
 
@@ -352,7 +352,7 @@ namespace FaceRecognition
 
                 Action act = () =>
                 {
-                    AliTinyAPI.AsyncSend2Com(100, _sendData);
+                    AliTinyAPI.AsyncSend2Com((int)EnumAliTinyCmd.TINY_APP, _sendData);
                 };
                 act.BeginInvoke(null, null);
 
@@ -451,7 +451,7 @@ namespace FaceRecognition
                 StringBuilder _result_info = new StringBuilder(2048);
                 Action act = () =>
                 {
-                    AliTinyAPI.AsyncSend2Com(100, _sendData);
+                    AliTinyAPI.AsyncSend2Com((int)EnumAliTinyCmd.TINY_APP, _sendData);
                 };
                 act.BeginInvoke(null, null);
 
@@ -732,7 +732,7 @@ namespace FaceRecognition
 
                 Action act = () =>
                 {
-                    AliTinyAPI.AsyncSend2Com(100, _sendData);
+                    AliTinyAPI.AsyncSend2Com((int)EnumAliTinyCmd.TINY_APP, _sendData);
                 };
                 act.BeginInvoke(null, null);
 
@@ -769,7 +769,7 @@ namespace FaceRecognition
 
                 Action act = () =>
                 {
-                    AliTinyAPI.AsyncSend2Com(100, _sendData);
+                    AliTinyAPI.AsyncSend2Com((int)EnumAliTinyCmd.TINY_APP, _sendData);
                 };
                 act.BeginInvoke(null, null);
 
@@ -804,7 +804,7 @@ namespace FaceRecognition
                 StringBuilder _result_info = new StringBuilder(2048);
                 Action act = () =>
                 {
-                    AliTinyAPI.AsyncSend2Com(100, _sendData);
+                    AliTinyAPI.AsyncSend2Com((int)EnumAliTinyCmd.TINY_APP, _sendData);
                 };
                 act.BeginInvoke(null, null);
 
@@ -840,7 +840,7 @@ namespace FaceRecognition
                 LogWriter.WriteLog("查询手机号请求:" + _sendData);
 
                 StringBuilder _result_info = new StringBuilder(2048);
-                int s = AliTinyAPI.Send2comAndRead(100, _sendData, _result_info, 2048, 21 * 1000);
+                int s = AliTinyAPI.Send2comAndRead((int)EnumAliTinyCmd.TINY_APP, _sendData, _result_info, 2048, 21 * 1000);
 
                 LogWriter.WriteLog("查询手机号响应:" + s.ToString() + "，" + _result_info.ToString());
                 if (s != 0)
@@ -888,7 +888,7 @@ namespace FaceRecognition
                 LogWriter.WriteLog("取消查询手机号请求:" + _sendData);
 
                 StringBuilder _result_info = new StringBuilder(2048);
-                int s = AliTinyAPI.Send2comAndRead(100, _sendData, _result_info, 2048, 21 * 1000);
+                int s = AliTinyAPI.Send2comAndRead((int)EnumAliTinyCmd.TINY_APP, _sendData, _result_info, 2048, 21 * 1000);
 
                 if (s != 0)
                 {
@@ -949,7 +949,7 @@ namespace FaceRecognition
             Action act = () =>
             {
                 LogWriter.WriteLog("蜻蜓控制台取消");
-                AliTinyAPI.AsyncSend2Com(5, string.Empty);
+                AliTinyAPI.AsyncSend2Com((int)EnumAliTinyCmd.CANCEL, string.Empty);
             };
             act.BeginInvoke(null, null);
         }

@@ -1,9 +1,7 @@
 /*
- * Sends a fixed JSON request for the vip/identify method through AliTinyAPI.AsyncSend2Com with 100
- * and returns its result code.
+ * Sends a fixed JSON request for the vip/identify method through AliTinyAPI.AsyncSend2Com with
+ * EnumAliTinyCmd.TINY_APP and returns its result code.
  */
-using System.Windows.Forms;
-
 namespace FaceRecognition
 {
     public class TinyMiniTradeDLL
@@ -13,9 +11,7 @@ namespace FaceRecognition
         {
             string jsonData = "{ \"target\":  \"ix\", \"content\": {  \"method\":  \"vip/identify\"}}";
             
-            int iRst = AliTinyAPI.AsyncSend2Com(100, jsonData);
-
-            return iRst;
+            return AliTinyAPI.AsyncSend2Com((int)EnumAliTinyCmd.TINY_APP, jsonData);
         }
     }
 }
