@@ -7,7 +7,6 @@ using System.Net;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
-using System.Xml.Linq;
 
 namespace FaceRecognition
 {
@@ -66,8 +65,6 @@ namespace FaceRecognition
             result.status = false;
             try
             {
-                Action action = null;
-                Action updateAction = null;
                 Dictionary<string, string> dic = new Dictionary<string, string>();
                 char firChar = (char)0x02;
                 char secChar = (char)0x03;
@@ -83,9 +80,8 @@ namespace FaceRecognition
                                 string[] secArr = oneInit.Split(secChar);
                                 if (secArr.Length == 2)
                                 {
-                                    string tmpKey = secArr[0].Trim();
-                                    string key = tmpKey;
-                                    if (!string.IsNullOrEmpty(tmpKey) && (!dic.ContainsKey(key)))
+                                    string key = secArr[0].Trim();
+                                    if (!string.IsNullOrEmpty(key) && (!dic.ContainsKey(key)))
                                     {
                                         dic.Add(key, SISString.TryString(secArr[1]));
                                     }
@@ -104,15 +100,12 @@ namespace FaceRecognition
 
                 FrogModelMain<List<FrogInitModelSub>> data = new FrogModelMain<List<FrogInitModelSub>>();
                 List<FrogInitModelSub> lstInit = new List<FrogInitModelSub>();
-                FrogInitModelSub fims = new FrogInitModelSub();
+                FrogInitModelSub fims;
 
-                if (action == null)
+                Action action = new Action(() =>
                 {
-                    action = new Action(() =>
-                    {
-                        UploadInfo(InitData.posId, InitData.lockNum, InitData.GrantUser);
-                    });
-                }
+                    UploadInfo(InitData.posId, InitData.lockNum, InitData.GrantUser);
+                });
                 action.BeginInvoke(null, null);
 
                 if (!string.IsNullOrWhiteSpace(InitData.wzf_appid))
@@ -256,21 +249,18 @@ namespace FaceRecognition
                 string sendData = HttpClient.SerializeObject(data);
                 LogWriter.WriteLog("初始化请求：URL:" + URL);
                 string sendDataTmp = AESEncrypt(sendData, "utf-8", key, "");
-                string refData1 = HttpClient.SendData(ModelType.WeiXin, URL, sendDataTmp, null, true, 100 * 100, 100 * 100);
-                refData1 = AESDecrypt(refData1, "utf-8", key, "");
-                LogWriter.WriteLog("初始化响应：" + refData1);
-                ServerRefModel refData = HttpClient.DeserializeObject<ServerRefModel>(refData1);
+                string refStr = HttpClient.SendData(ModelType.WeiXin, URL, sendDataTmp, null, true, 100 * 100, 100 * 100);
+                refStr = AESDecrypt(refStr, "utf-8", key, "");
+                LogWriter.WriteLog("初始化响应：" + refStr);
+                ServerRefModel refData = HttpClient.DeserializeObject<ServerRefModel>(refStr);
                 result.MsgData = refData;
                 if (refData.code == "0")
                 {
                     result.status = true;
-                    if (updateAction == null)
+                    Action updateAction = new Action(() =>
                     {
-                        updateAction = new Action(() =>
-                        {
-                            UpdateAPK(Application.StartupPath + "\\timelypay.apk", refData.app_version, InitData.ipAddress);
-                        });
-                    }
+                        UpdateAPK(Application.StartupPath + "\\timelypay.apk", refData.app_version, InitData.ipAddress);
+                    });
                     updateAction.BeginInvoke(null, null);
                 }
                 return result;
@@ -292,10 +282,10 @@ namespace FaceRecognition
                 string sendData = "{}";
                 LogWriter.WriteLog("清理数据请求：URL:" + URL + "，Data:" + sendData);
                 sendData = AESEncrypt(sendData, "utf-8", key, "");
-                string refData1 = HttpClient.SendData(ModelType.WeiXin, URL, sendData, null, true, 30 * 1000, 60 * 1000);
-                refData1 = AESDecrypt(refData1, "utf-8", key, "");
-                LogWriter.WriteLog("清理数据响应：" + refData1);
-                ServerRefModel refData = HttpClient.DeserializeObject<ServerRefModel>(refData1);
+                string refStr = HttpClient.SendData(ModelType.WeiXin, URL, sendData, null, true, 30 * 1000, 60 * 1000);
+                refStr = AESDecrypt(refStr, "utf-8", key, "");
+                LogWriter.WriteLog("清理数据响应：" + refStr);
+                ServerRefModel refData = HttpClient.DeserializeObject<ServerRefModel>(refStr);
                 if (refData.code != "0")
                 {
                     result.Msg = "数据清理出错，" + refData.message;
@@ -324,10 +314,10 @@ namespace FaceRecognition
                 LogWriter.WriteLog("销售数据请求：URL:" + URL + "，Data:" + HttpClient.SerializeObject(Data));
                 string sendData = AESEncrypt(HttpClient.SerializeObject(Data), "utf-8", key, "");
 
-                string refData1 = HttpClient.SendData(ModelType.WeiXin, URL, sendData, null, true, 30 * 1000, 60 * 1000);
-                refData1 = AESDecrypt(refData1, "utf-8", key, "");
-                LogWriter.WriteLog("销售数据响应：" + refData1);
-                ServerRefModel refData = HttpClient.DeserializeObject<ServerRefModel>(refData1);
+                string refStr = HttpClient.SendData(ModelType.WeiXin, URL, sendData, null, true, 30 * 1000, 60 * 1000);
+                refStr = AESDecrypt(refStr, "utf-8", key, "");
+                LogWriter.WriteLog("销售数据响应：" + refStr);
+                ServerRefModel refData = HttpClient.DeserializeObject<ServerRefModel>(refStr);
                 if (refData.code != "0")
                 {
                     result.Msg = "发送销售数据出错，" + refData.message;
@@ -358,10 +348,10 @@ namespace FaceRecognition
                 //发送数据
                 string sendData = AESEncrypt(HttpClient.SerializeObject(Data), "utf-8", key, "");
                 LogWriter.WriteLog("会员识别请求：URL:" + URL + "，Data:" + HttpClient.SerializeObject(Data));
-                string refData1 = HttpClient.SendData(ModelType.WeiXin, URL, sendData, null, true, 30 * 1000, 60 * 1000);
-                refData1 = AESDecrypt(refData1, "utf-8", key, "");
-                LogWriter.WriteLog("会员识别响应：" + refData1);
-                ServerRefModel refData = HttpClient.DeserializeObject<ServerRefModel>(refData1);
+                string refStr = HttpClient.SendData(ModelType.WeiXin, URL, sendData, null, true, 30 * 1000, 60 * 1000);
+                refStr = AESDecrypt(refStr, "utf-8", key, "");
+                LogWriter.WriteLog("会员识别响应：" + refStr);
+                ServerRefModel refData = HttpClient.DeserializeObject<ServerRefModel>(refStr);
                 if (refData.code != "0")
                 {
                     result.Msg = "获取openId出错，" + refData.message;
@@ -390,10 +380,10 @@ namespace FaceRecognition
                 string sendData = "{}";
                 LogWriter.WriteLog("会员查询请求：URL:" + URL + "，Data:" + sendData);
                 sendData = AESEncrypt(sendData, "utf-8", key, "");
-                string refData1 = HttpClient.SendData(ModelType.WeiXin, URL, sendData, null, true, 30 * 1000, 60 * 1000);
-                refData1 = AESDecrypt(refData1, "utf-8", key, "");
-                LogWriter.WriteLog("会员查询响应：" + refData1);
-                ServerRefModel refData = HttpClient.DeserializeObject<ServerRefModel>(refData1);
+                string refStr = HttpClient.SendData(ModelType.WeiXin, URL, sendData, null, true, 30 * 1000, 60 * 1000);
+                refStr = AESDecrypt(refStr, "utf-8", key, "");
+                LogWriter.WriteLog("会员查询响应：" + refStr);
+                ServerRefModel refData = HttpClient.DeserializeObject<ServerRefModel>(refStr);
                 if (refData.code != "0")
                 {
                     result.Msg = "会员查询出错，" + refData.message;
@@ -426,10 +416,10 @@ namespace FaceRecognition
                 //发送数据
                 LogWriter.WriteLog("提交会员信息请求：URL:" + URL + "，Data:" + HttpClient.SerializeObject(Data));
                 string sendData = AESEncrypt(HttpClient.SerializeObject(Data), "utf-8", key, "");
-                string refData1 = HttpClient.SendData(ModelType.WeiXin, URL, sendData, null, true, 30 * 1000, 60 * 1000);
-                refData1 = AESDecrypt(refData1, "utf-8", key, "");
-                LogWriter.WriteLog("提交会员信息响应：" + refData1);
-                ServerRefModel refData = HttpClient.DeserializeObject<ServerRefModel>(refData1);
+                string refStr = HttpClient.SendData(ModelType.WeiXin, URL, sendData, null, true, 30 * 1000, 60 * 1000);
+                refStr = AESDecrypt(refStr, "utf-8", key, "");
+                LogWriter.WriteLog("提交会员信息响应：" + refStr);
+                ServerRefModel refData = HttpClient.DeserializeObject<ServerRefModel>(refStr);
                 if (refData.code != "0")
                 {
                     result.Msg = "提交会员信息出错，" + refData.message;
@@ -463,10 +453,10 @@ namespace FaceRecognition
                 //发送数据
                 string sendData = AESEncrypt(HttpClient.SerializeObject(Data), "utf-8", key, "");
                 LogWriter.WriteLog("人脸支付请求：URL:" + URL + "，Data:" + HttpClient.SerializeObject(Data));
-                string refData1 = HttpClient.SendData(ModelType.WeiXin, URL, sendData, null, true, 30 * 1000, 60 * 1000);
-                refData1 = AESDecrypt(refData1, "utf-8", key, "");
-                LogWriter.WriteLog("人脸支付响应：" + refData1);
-                ServerRefModel refData = HttpClient.DeserializeObject<ServerRefModel>(refData1);
+                string refStr = HttpClient.SendData(ModelType.WeiXin, URL, sendData, null, true, 30 * 1000, 60 * 1000);
+                refStr = AESDecrypt(refStr, "utf-8", key, "");
+                LogWriter.WriteLog("人脸支付响应：" + refStr);
+                ServerRefModel refData = HttpClient.DeserializeObject<ServerRefModel>(refStr);
                 if (refData.code != "0")
                 {
                     result.Msg = "人脸支付出错，" + refData.message;
@@ -494,10 +484,10 @@ namespace FaceRecognition
                 string sendData = "{}";
                 LogWriter.WriteLog("人脸支付查询请求：URL:" + URL + "，Data:" + sendData);
                 sendData = AESEncrypt(sendData, "utf-8", key, "");
-                string refData1 = HttpClient.SendData(ModelType.WeiXin, URL, sendData, null, true, 30 * 1000, 60 * 1000);
-                refData1 = AESDecrypt(refData1, "utf-8", key, "");
-                LogWriter.WriteLog("人脸支付查询响应：" + refData1);
-                ServerRefModel refData = HttpClient.DeserializeObject<ServerRefModel>(refData1);
+                string refStr = HttpClient.SendData(ModelType.WeiXin, URL, sendData, null, true, 30 * 1000, 60 * 1000);
+                refStr = AESDecrypt(refStr, "utf-8", key, "");
+                LogWriter.WriteLog("人脸支付查询响应：" + refStr);
+                ServerRefModel refData = HttpClient.DeserializeObject<ServerRefModel>(refStr);
                 if (refData.code != "0")
                 {
                     result.Msg = "人脸支付查询出错，" + refData.message;
@@ -647,9 +637,9 @@ namespace FaceRecognition
         private static string GetApkVersion(string path)
         {
             string fileName = "AndroidManifest.xml";
-            using (Ionic.Zip.ZipFile zip1 = Ionic.Zip.ZipFile.Read(path))
+            using (Ionic.Zip.ZipFile zip = Ionic.Zip.ZipFile.Read(path))
             {
-                using (System.IO.Stream fs = zip1[fileName].OpenReader())
+                using (System.IO.Stream fs = zip[fileName].OpenReader())
                 {
                     using (System.IO.FileStream f = System.IO.File.Create(fileName, (int)fs.Length))
                     {
@@ -735,8 +725,8 @@ namespace FaceRecognition
                 {
                     byte[] bytes = File2Bytes(Path);
                     string URL = "http://" + ipAddress + "/sys/update";
-                    string refData1 = HttpClient.SendDataEx(ModelType.WeiXin, URL, bytes, null, true, 30 * 1000, 60 * 1000);
-                    ServerRefModel refData = HttpClient.DeserializeObject<ServerRefModel>(refData1);
+                    string refStr = HttpClient.SendDataEx(ModelType.WeiXin, URL, bytes, null, true, 30 * 1000, 60 * 1000);
+                    ServerRefModel refData = HttpClient.DeserializeObject<ServerRefModel>(refStr);
                     LogWriter.WriteLog("升级响应：" + HttpClient.SerializeObject(refData));
                     if (refData.code != "0")
                     {
@@ -776,10 +766,10 @@ namespace FaceRecognition
                 //发送数据
                 LogWriter.WriteLog("会员充值请求：URL:" + URL + "，Data:" + HttpClient.SerializeObject(frogData));
                 string sendData = AESEncrypt(HttpClient.SerializeObject(frogData), "utf-8", key, "");
-                string refData1 = HttpClient.SendData(ModelType.WeiXin, URL, sendData, null, true, 30 * 1000, 60 * 1000);
-                refData1 = AESDecrypt(refData1, "utf-8", key, "");
-                LogWriter.WriteLog("会员充值响应：" + refData1);
-                ServerRefModel refData = HttpClient.DeserializeObject<ServerRefModel>(refData1);
+                string refStr = HttpClient.SendData(ModelType.WeiXin, URL, sendData, null, true, 30 * 1000, 60 * 1000);
+                refStr = AESDecrypt(refStr, "utf-8", key, "");
+                LogWriter.WriteLog("会员充值响应：" + refStr);
+                ServerRefModel refData = HttpClient.DeserializeObject<ServerRefModel>(refStr);
                 if (refData.code != "0")
                 {
                     result.Msg = "发送数据出错，" + refData.message;
@@ -806,10 +796,10 @@ namespace FaceRecognition
                 string sendData = "{}";
                 LogWriter.WriteLog("清会员请求：URL:" + URL + "，Data:" + sendData);
                 sendData = AESEncrypt(sendData, "utf-8", key, "");
-                string refData1 = HttpClient.SendData(ModelType.WeiXin, URL, sendData, null, true, 30 * 1000, 60 * 1000);
-                refData1 = AESDecrypt(refData1, "utf-8", key, "");
-                LogWriter.WriteLog("清会员响应：" + refData1);
-                ServerRefModel refData = HttpClient.DeserializeObject<ServerRefModel>(refData1);
+                string refStr = HttpClient.SendData(ModelType.WeiXin, URL, sendData, null, true, 30 * 1000, 60 * 1000);
+                refStr = AESDecrypt(refStr, "utf-8", key, "");
+                LogWriter.WriteLog("清会员响应：" + refStr);
+                ServerRefModel refData = HttpClient.DeserializeObject<ServerRefModel>(refStr);
                 if (refData.code != "0")
                 {
                     result.Msg = "清会员出错，" + refData.message;
@@ -835,10 +825,10 @@ namespace FaceRecognition
                 string sendData = "{}";
                 LogWriter.WriteLog("清明细请求：URL:" + URL + "，Data:" + sendData);
                 sendData = AESEncrypt(sendData, "utf-8", key, "");
-                string refData1 = HttpClient.SendData(ModelType.WeiXin, URL, sendData, null, true, 30 * 1000, 60 * 1000);
-                refData1 = AESDecrypt(refData1, "utf-8", key, "");
-                LogWriter.WriteLog("清明细响应：" + refData1);
-                ServerRefModel refData = HttpClient.DeserializeObject<ServerRefModel>(refData1);
+                string refStr = HttpClient.SendData(ModelType.WeiXin, URL, sendData, null, true, 30 * 1000, 60 * 1000);
+                refStr = AESDecrypt(refStr, "utf-8", key, "");
+                LogWriter.WriteLog("清明细响应：" + refStr);
+                ServerRefModel refData = HttpClient.DeserializeObject<ServerRefModel>(refStr);
                 if (refData.code != "0")
                 {
                     result.Msg = "清明细出错，" + refData.message;
@@ -865,10 +855,10 @@ namespace FaceRecognition
                 string sendData = "{}";
                 LogWriter.WriteLog("刷脸按钮置灰请求：URL:" + URL + "，Data:" + sendData);
                 sendData = AESEncrypt(sendData, "utf-8", key, "");
-                string refData1 = HttpClient.SendData(ModelType.WeiXin, URL, sendData, null, true, 30 * 1000, 60 * 1000);
-                refData1 = AESDecrypt(refData1, "utf-8", key, "");
-                LogWriter.WriteLog("刷脸按钮置灰响应：" + refData1);
-                ServerRefModel refData = HttpClient.DeserializeObject<ServerRefModel>(refData1);
+                string refStr = HttpClient.SendData(ModelType.WeiXin, URL, sendData, null, true, 30 * 1000, 60 * 1000);
+                refStr = AESDecrypt(refStr, "utf-8", key, "");
+                LogWriter.WriteLog("刷脸按钮置灰响应：" + refStr);
+                ServerRefModel refData = HttpClient.DeserializeObject<ServerRefModel>(refStr);
                 if (refData.code != "0")
                 {
                     result.Msg = "刷脸按钮置灰出错，" + refData.message;
@@ -895,10 +885,10 @@ namespace FaceRecognition
                 string sendData = "{}";
                 LogWriter.WriteLog("重置付款码请求：URL:" + URL + "，Data:" + sendData);
                 sendData = AESEncrypt(sendData, "utf-8", key, "");
-                string refData1 = HttpClient.SendData(ModelType.WeiXin, URL, sendData, null, true, 30 * 1000, 60 * 1000);
-                refData1 = AESDecrypt(refData1, "utf-8", key, "");
-                LogWriter.WriteLog("重置付款码响应：" + refData1);
-                ServerRefModel refData = HttpClient.DeserializeObject<ServerRefModel>(refData1);
+                string refStr = HttpClient.SendData(ModelType.WeiXin, URL, sendData, null, true, 30 * 1000, 60 * 1000);
+                refStr = AESDecrypt(refStr, "utf-8", key, "");
+                LogWriter.WriteLog("重置付款码响应：" + refStr);
+                ServerRefModel refData = HttpClient.DeserializeObject<ServerRefModel>(refStr);
                 if (refData.code != "0")
                 {
                     result.Msg = "重置付款码出错，" + refData.message;
