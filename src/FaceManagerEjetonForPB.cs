@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using FaceRecognition.Model;
 using FaceRecognition.Model.WXFrog;
-using Emgu.CV;
 using System.Threading;
 using System.Net;
 using System.IO;
-using Newtonsoft.Json;
 using System.Xml;
 using AndroidXml;
 using FaceRecognition.Common;
@@ -88,26 +86,24 @@ namespace FaceRecognition
             {
                 //字典
                 Dictionary<String, String> dict = new Dictionary<String, String>();
-                Char RosString = Convert.ToChar(0x02);//使用控制ASCII中的开始传输控制符
-                Char RosSubString = Convert.ToChar(0x03);//使用控制ASCII中的文本结束控制符
+                Char itemSeparator = Convert.ToChar(0x02);//使用控制ASCII中的开始传输控制符
+                Char keyValueSeparator = Convert.ToChar(0x03);//使用控制ASCII中的文本结束控制符
                 //入参不为空处理
                 if (!string.IsNullOrEmpty(initMsg))
                 {
-                    String[] sArray = initMsg.Split(RosString);//先将入参进行拆分
-                    string[] temp;
+                    String[] sArray = initMsg.Split(itemSeparator);//先将入参进行拆分
+                    string[] keyValue;
                     if (sArray.Length > 0)
                     {
                         foreach (var item in sArray)
                         {
                             if (!string.IsNullOrEmpty(item))
                             {
-                                temp = item.Split(RosSubString);
-                                if (temp.Length == 2 && temp[0] != null) //拆分完后要满足两个参数
+                                keyValue = item.Split(keyValueSeparator);
+                                if (keyValue.Length == 2 && keyValue[0] != null) //拆分完后要满足两个参数
                                 {
-#pragma warning disable IDE0002 // 简化成员访问
-                                    string key = temp[0].Trim();
-#pragma warning restore IDE0002 // 简化成员访问
-                                    string value = temp[1];
+                                    string key = keyValue[0].Trim();
+                                    string value = keyValue[1];
                                     if (!string.IsNullOrEmpty(key))
                                     {
                                         if (!dict.ContainsKey(key))
@@ -366,7 +362,7 @@ namespace FaceRecognition
                 string encryInStr = AESEncrypt(sendData, "utf-8", key, "");
                 LogWriter.WriteLog("清理数据请求：" + $"URL:{url}，Data:{sendData}", false);
                 string refStr = HttpClient.SendData(FaceRecognition.Model.ModelType.WeiXin, url, encryInStr, null, true, 30000, 60000);
-                        refStr = AESDecrypt(refStr, "utf-8", key, "");
+                refStr = AESDecrypt(refStr, "utf-8", key, "");
                 LogWriter.WriteLog("清理数据响应：" + refStr, false);
 
                 ServerRefModel data = HttpClient.DeserializeObject<ServerRefModel>(refStr);
@@ -408,7 +404,7 @@ namespace FaceRecognition
                 LogWriter.WriteLog("销售数据请求：" + $"URL:{url}，Data:{HttpClient.SerializeObject(Data)}", false);
                 string encryInStr = AESEncrypt(HttpClient.SerializeObject(Data), "utf-8", key, "");
                 string refStr = HttpClient.SendData(FaceRecognition.Model.ModelType.WeiXin, url, encryInStr, null, true, 30000, 60000);
-                        refStr = AESDecrypt(refStr, "utf-8", key, "");
+                refStr = AESDecrypt(refStr, "utf-8", key, "");
                 LogWriter.WriteLog("销售数据响应：" + refStr, false);
 
                 ServerRefModel data = HttpClient.DeserializeObject<ServerRefModel>(refStr);
@@ -437,18 +433,18 @@ namespace FaceRecognition
             refMsg.status = false;
             try
             {
-                 FrogModelMain<FaceVipData> Data = new FrogModelMain<FaceVipData>();
-                 FaceVipData face_enable = new FaceVipData
+                FrogModelMain<FaceVipData> Data = new FrogModelMain<FaceVipData>();
+                FaceVipData faceVip = new FaceVipData
                 {
                     spay_channel = channel
                 };
-                Data.Data = face_enable;
+                Data.Data = faceVip;
 
                 string url = "http://" + InitData.ipAddress + ":8090/vip/identify";
                 string encryInStr = AESEncrypt(HttpClient.SerializeObject(Data), "utf-8", key, "");
                 LogWriter.WriteLog("会员识别请求：" + $"URL:{url}，Data:{HttpClient.SerializeObject(Data)}", false);
                 string refStr = HttpClient.SendData(FaceRecognition.Model.ModelType.WeiXin, url, encryInStr, null, true, 30000, 60000);
-                        refStr = AESDecrypt(refStr, "utf-8", key, "");
+                refStr = AESDecrypt(refStr, "utf-8", key, "");
                 LogWriter.WriteLog("会员识别响应：" + refStr, false);
                 ServerRefModel data = HttpClient.DeserializeObject<ServerRefModel>(refStr);
 
@@ -490,7 +486,7 @@ namespace FaceRecognition
                 string encryInStr = AESEncrypt(sendData, "utf-8", key, "");
                 LogWriter.WriteLog("会员查询请求：" + $"URL:{url}，Data:{sendData}", false);
                 string refStr = HttpClient.SendData(FaceRecognition.Model.ModelType.WeiXin, url, encryInStr, null, true, 30000, 60000);
-                        refStr = AESDecrypt(refStr, "utf-8", key, "");
+                refStr = AESDecrypt(refStr, "utf-8", key, "");
                 LogWriter.WriteLog("会员查询响应：" + refStr, false);
 
                 ServerRefModel data = HttpClient.DeserializeObject<ServerRefModel>(refStr);
@@ -527,7 +523,7 @@ namespace FaceRecognition
                 LogWriter.WriteLog("提交会员信息请求：" + $"URL:{url}，Data:{HttpClient.SerializeObject(Data)}", false);
                 string encryInStr = AESEncrypt(HttpClient.SerializeObject(Data), "utf-8", key, "");
                 string refStr = HttpClient.SendData(FaceRecognition.Model.ModelType.WeiXin, url, encryInStr, null, true, 30000, 60000);
-                        refStr = AESDecrypt(refStr, "utf-8", key, "");
+                refStr = AESDecrypt(refStr, "utf-8", key, "");
                 LogWriter.WriteLog("提交会员信息响应：" + refStr, false);
                 ServerRefModel data = HttpClient.DeserializeObject<ServerRefModel>(refStr);
 
@@ -562,18 +558,18 @@ namespace FaceRecognition
                 }).BeginInvoke(null, null);
 
                 FrogModelMain<FacePayData> Data = new FrogModelMain<FacePayData>();
-                FacePayData face_enable = new FacePayData
+                FacePayData facePay = new FacePayData
                 {
                     face_enable = PayMode,
                     spay_channel = channel
                 };
-                Data.Data = face_enable;
+                Data.Data = facePay;
 
                 string url = "http://" + InitData.ipAddress + ":8090/pay/identify";
                 string encryInStr = AESEncrypt(HttpClient.SerializeObject(Data), "utf-8", key, "");
                 LogWriter.WriteLog("人脸支付请求：" + $"URL:{url}，Data:{HttpClient.SerializeObject(Data)}", false);
                 string refStr = HttpClient.SendData(FaceRecognition.Model.ModelType.WeiXin, url, encryInStr, null, true, 30000, 60000);
-                        refStr = AESDecrypt(refStr, "utf-8", key, "");
+                refStr = AESDecrypt(refStr, "utf-8", key, "");
                 LogWriter.WriteLog("人脸支付响应：" + refStr, false);
                 ServerRefModel data = HttpClient.DeserializeObject<ServerRefModel>(refStr);
 
@@ -606,7 +602,7 @@ namespace FaceRecognition
                 string encryInStr = AESEncrypt(sendData, "utf-8", key, "");
                 LogWriter.WriteLog("人脸支付查询请求：" + $"URL:{url}，Data:{sendData}", false);
                 string refStr = HttpClient.SendData(FaceRecognition.Model.ModelType.WeiXin, url, encryInStr, null, true, 30000, 60000);
-                        refStr = AESDecrypt(refStr, "utf-8", key, "");
+                refStr = AESDecrypt(refStr, "utf-8", key, "");
                 LogWriter.WriteLog("人脸支付查询响应：" + refStr, false);
 
                 ServerRefModel data = HttpClient.DeserializeObject<ServerRefModel>(refStr);
@@ -664,8 +660,8 @@ namespace FaceRecognition
             refMsg.status = false;
             try
             {
-                FrogModelMain<FrogVipCharge> Data1 = new FrogModelMain<FrogVipCharge>();
-                FrogVipCharge Data2 = new FrogVipCharge
+                FrogModelMain<FrogVipCharge> frogData = new FrogModelMain<FrogVipCharge>();
+                FrogVipCharge frogCharge = new FrogVipCharge
                 {
                     real_amt = Data.recharge_amt
                 };
@@ -673,15 +669,15 @@ namespace FaceRecognition
                 {
                     Data
                 };
-                Data2.recharges = list;
-                Data1.Data = Data2;
+                frogCharge.recharges = list;
+                frogData.Data = frogCharge;
 
                 string url = "http://" + InitData.ipAddress + ":8090/vip/recharge";
                 LogWriter.WriteLog(url, false);
-                LogWriter.WriteLog("会员充值请求：" + $"URL:{url}，Data:{HttpClient.SerializeObject(Data1)}", false);
-                string encryInStr = AESEncrypt(HttpClient.SerializeObject(Data1), "utf-8", key, "");
+                LogWriter.WriteLog("会员充值请求：" + $"URL:{url}，Data:{HttpClient.SerializeObject(frogData)}", false);
+                string encryInStr = AESEncrypt(HttpClient.SerializeObject(frogData), "utf-8", key, "");
                 string refStr = HttpClient.SendData(FaceRecognition.Model.ModelType.WeiXin, url, encryInStr, null, true, 30000, 60000);
-                        refStr = AESDecrypt(refStr, "utf-8", key, "");
+                refStr = AESDecrypt(refStr, "utf-8", key, "");
                 LogWriter.WriteLog("会员充值响应：" + refStr, false);
                 ServerRefModel data = HttpClient.DeserializeObject<ServerRefModel>(refStr);
 
@@ -815,7 +811,7 @@ namespace FaceRecognition
         {
             if (!File.Exists(path))
             {
-                return new byte[0]; ;
+                return new byte[0];
             }
             FileInfo fi = new FileInfo(path);
             byte[] buff = new byte[fi.Length];
@@ -829,13 +825,13 @@ namespace FaceRecognition
         private static string GetApkVersion(string path)
         {
             string ver = "1.0.0";
-            string dllPath = "AndroidManifest.xml";
+            string fileName = "AndroidManifest.xml";
 
             using (ZipFile zip = ZipFile.Read(path))
             {
-                using (Stream stream = zip[dllPath].OpenReader())
+                using (Stream stream = zip[fileName].OpenReader())
                 {
-                    using (FileStream fs = File.Create(dllPath, (int)stream.Length))
+                    using (FileStream fs = File.Create(fileName, (int)stream.Length))
                     {
                         stream.CopyTo(fs);
                     }
@@ -843,7 +839,7 @@ namespace FaceRecognition
             }
 
 
-            byte[] manifestData = File.ReadAllBytes(dllPath);
+            byte[] manifestData = File.ReadAllBytes(fileName);
 
             if (manifestData.Length == 0)
             {
@@ -862,7 +858,7 @@ namespace FaceRecognition
                             reader.MoveToAttribute(i);
                             if (reader.Name == "android:versionName")
                             {
-                                File.Delete(dllPath);
+                                File.Delete(fileName);
                                 LogWriter.WriteLog("apk版本号：" + reader.Value, false);
                                 return reader.Value;
                             }
@@ -871,7 +867,7 @@ namespace FaceRecognition
                     }
                 }
             }
-            File.Delete(dllPath);
+            File.Delete(fileName);
             return ver;
         }
 
@@ -903,7 +899,7 @@ namespace FaceRecognition
 
                 LogWriter.WriteLog("清会员请求：" + $"URL:{url}，Data:{sendData}", false);
                 string refStr = HttpClient.SendData(FaceRecognition.Model.ModelType.WeiXin, url, encryInStr, null, true, 30000, 60000);
-                        refStr = AESDecrypt(refStr, "utf-8", key, "");
+                refStr = AESDecrypt(refStr, "utf-8", key, "");
                 LogWriter.WriteLog("清会员响应：" + refStr, false);
 
                 ServerRefModel data = HttpClient.DeserializeObject<ServerRefModel>(refStr);
@@ -940,7 +936,7 @@ namespace FaceRecognition
 
                 LogWriter.WriteLog("清明细请求：" + $"URL:{url}，Data:{sendData}", false);
                 string refStr = HttpClient.SendData(FaceRecognition.Model.ModelType.WeiXin, url, encryInStr, null, true, 30000, 60000);
-                        refStr = AESDecrypt(refStr, "utf-8", key, "");
+                refStr = AESDecrypt(refStr, "utf-8", key, "");
                 LogWriter.WriteLog("清明细响应：" + refStr, false);
 
                 ServerRefModel data = HttpClient.DeserializeObject<ServerRefModel>(refStr);
@@ -974,7 +970,7 @@ namespace FaceRecognition
                 string encryInStr = AESEncrypt(sendData, "utf-8", key, "");
                 LogWriter.WriteLog("刷脸按钮置灰请求：" + $"URL:{url}，Data:{sendData}", false);
                 string refStr = HttpClient.SendData(FaceRecognition.Model.ModelType.WeiXin, url, encryInStr, null, true, 30000, 60000);
-                        refStr = AESDecrypt(refStr, "utf-8", key, "");
+                refStr = AESDecrypt(refStr, "utf-8", key, "");
                 LogWriter.WriteLog("刷脸按钮置灰响应：" + refStr, false);
 
                 ServerRefModel data = HttpClient.DeserializeObject<ServerRefModel>(refStr);
@@ -1001,16 +997,16 @@ namespace FaceRecognition
             try
             {
                 string resultStr = string.Empty;
-                string decryInStr = string.Empty;
+                string encryInStr = string.Empty;
                 ServerRefModel data = new ServerRefModel();
                 int errIndex = 0;
-                int _queryTimes = 0;
+                int queryTimes = 0;
                 while (QueryIng)
                 {
                     try
                     {
-                        _queryTimes++;
-                        if (_queryTimes > 60)
+                        queryTimes++;
+                        if (queryTimes > 60)
                         {
                             LogWriter.WriteLog("QueryOpenId轮询超时(60s)", false);
                             return false;
@@ -1018,9 +1014,9 @@ namespace FaceRecognition
                         Thread.Sleep(2000);
                         string url = "http://" + InitData.ipAddress + ":8090/vip/query";
                         string sendData = "{}";
-                        decryInStr = AESEncrypt(sendData, "utf-8", key, "");
+                        encryInStr = AESEncrypt(sendData, "utf-8", key, "");
                         LogWriter.WriteLog("QueryOpenId请求:" + $"{url}，Data:{sendData}", false);
-                        resultStr = HttpClient.SendData(FaceRecognition.Model.ModelType.WeiXin, url, decryInStr, null, true, 30000, 60000);
+                        resultStr = HttpClient.SendData(FaceRecognition.Model.ModelType.WeiXin, url, encryInStr, null, true, 30000, 60000);
                         resultStr = AESDecrypt(resultStr, "utf-8", key, "");
                         LogWriter.WriteLog("QueryOpenId响应：" + resultStr, false);
 
@@ -1069,16 +1065,16 @@ namespace FaceRecognition
             try
             {
                 string resultStr = string.Empty;
-                string decryInStr = string.Empty;
+                string encryInStr = string.Empty;
                 ServerRefModel data = new ServerRefModel();
                 int errIndex = 0;
-                int _queryTimes = 0;
+                int queryTimes = 0;
                 while (QueryIng)
                 {
                     try
                     {
-                        _queryTimes++;
-                        if (_queryTimes > 60)
+                        queryTimes++;
+                        if (queryTimes > 60)
                         {
                             LogWriter.WriteLog("QueryFaceCode轮询超时(60s)", false);
                             return false;
@@ -1086,9 +1082,9 @@ namespace FaceRecognition
                         Thread.Sleep(2000);
                         string url = "http://" + InitData.ipAddress + ":8090/pay/query";
                         string sendData = "{}";
-                        decryInStr = AESEncrypt(sendData, "utf-8", key, "");
+                        encryInStr = AESEncrypt(sendData, "utf-8", key, "");
                         LogWriter.WriteLog("QueryFaceCode请求:" + $"{url}，Data:{sendData}", false);
-                        resultStr = HttpClient.SendData(FaceRecognition.Model.ModelType.WeiXin, url, decryInStr, null, true, 30000, 60000);
+                        resultStr = HttpClient.SendData(FaceRecognition.Model.ModelType.WeiXin, url, encryInStr, null, true, 30000, 60000);
                         resultStr = AESDecrypt(resultStr, "utf-8", key, "");
                         LogWriter.WriteLog("QueryFaceCode响应：" + resultStr, false);
 
@@ -1143,7 +1139,7 @@ namespace FaceRecognition
                 string encryInStr = AESEncrypt(sendData, "utf-8", key, "");
                 LogWriter.WriteLog("重置付款码请求：" + $"URL:{url}，Data:{sendData}", false);
                 string refStr = HttpClient.SendData(FaceRecognition.Model.ModelType.WeiXin, url, encryInStr, null, true, 30000, 60000);
-                        refStr = AESDecrypt(refStr, "utf-8", key, "");
+                refStr = AESDecrypt(refStr, "utf-8", key, "");
                 LogWriter.WriteLog("重置付款码响应：" + refStr, false);
 
                 ServerRefModel data = HttpClient.DeserializeObject<ServerRefModel>(refStr);
