@@ -1,12 +1,10 @@
 using FaceRecognition.Common;
 using FaceRecognition.Model;
 using FaceRecognition.Model.WXFrog;
-using FaceRecognition.Properties;
 using Ionic.Zip;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net.NetworkInformation;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text;
@@ -259,11 +257,11 @@ namespace FaceRecognition
                 LogWriter.WriteLog("会员识别请求:" + _sendData);
 
                 StringBuilder _result_info = new StringBuilder(2048);
-                int s = AliTinyAPI.Send2comAndRead((int)EnumAliTinyCmd.TINY_APP, _sendData, _result_info, 2048, 21 * 1000);
-                LogWriter.WriteLog("会员识别响应:" + s.ToString() + "，" + _result_info.ToString());
-                if (s != 0)
+                int ret = AliTinyAPI.Send2comAndRead((int)EnumAliTinyCmd.TINY_APP, _sendData, _result_info, 2048, 21 * 1000);
+                LogWriter.WriteLog("会员识别响应:" + ret.ToString() + "，" + _result_info.ToString());
+                if (ret != 0)
                 {
-                    re.Msg = "会员识别出错，" + s.ToString() + "，" + _result_info.ToString();
+                    re.Msg = "会员识别出错，" + ret.ToString() + "，" + _result_info.ToString();
                 }
                 else
                 {
@@ -369,7 +367,7 @@ namespace FaceRecognition
         }
 
         /// <summary>
-        /// s人脸支付结果查询
+        /// 人脸支付结果查询
         /// </summary>
         public override MainRefMsgForPB PayQueryPB()
         {
@@ -448,7 +446,6 @@ namespace FaceRecognition
                 string _sendData = HttpClient.SerializeObject(paraModel);
                 LogWriter.WriteLog("会员充值请求:" + _sendData);
 
-                StringBuilder _result_info = new StringBuilder(2048);
                 Action act = () =>
                 {
                     AliTinyAPI.AsyncSend2Com((int)EnumAliTinyCmd.TINY_APP, _sendData);
@@ -728,8 +725,6 @@ namespace FaceRecognition
                 string _sendData = HttpClient.SerializeObject(paraModel);
                 LogWriter.WriteLog("清会员请求:" + _sendData);
 
-                StringBuilder _result_info = new StringBuilder(2048);
-
                 Action act = () =>
                 {
                     AliTinyAPI.AsyncSend2Com((int)EnumAliTinyCmd.TINY_APP, _sendData);
@@ -765,8 +760,6 @@ namespace FaceRecognition
                 string _sendData = HttpClient.SerializeObject(paraModel);
                 LogWriter.WriteLog("清明细请求:" + _sendData);
 
-                StringBuilder _result_info = new StringBuilder(2048);
-
                 Action act = () =>
                 {
                     AliTinyAPI.AsyncSend2Com((int)EnumAliTinyCmd.TINY_APP, _sendData);
@@ -801,7 +794,6 @@ namespace FaceRecognition
                 string _sendData = HttpClient.SerializeObject(paraModel);
                 LogWriter.WriteLog("刷脸按钮置灰请求:" + _sendData);
 
-                StringBuilder _result_info = new StringBuilder(2048);
                 Action act = () =>
                 {
                     AliTinyAPI.AsyncSend2Com((int)EnumAliTinyCmd.TINY_APP, _sendData);
@@ -840,12 +832,12 @@ namespace FaceRecognition
                 LogWriter.WriteLog("查询手机号请求:" + _sendData);
 
                 StringBuilder _result_info = new StringBuilder(2048);
-                int s = AliTinyAPI.Send2comAndRead((int)EnumAliTinyCmd.TINY_APP, _sendData, _result_info, 2048, 21 * 1000);
+                int ret = AliTinyAPI.Send2comAndRead((int)EnumAliTinyCmd.TINY_APP, _sendData, _result_info, 2048, 21 * 1000);
 
-                LogWriter.WriteLog("查询手机号响应:" + s.ToString() + "，" + _result_info.ToString());
-                if (s != 0)
+                LogWriter.WriteLog("查询手机号响应:" + ret.ToString() + "，" + _result_info.ToString());
+                if (ret != 0)
                 {
-                    re.Msg = "查询手机号出错，" + s.ToString() + "，" + _result_info.ToString();
+                    re.Msg = "查询手机号出错，" + ret.ToString() + "，" + _result_info.ToString();
                 }
                 else
                 {
@@ -888,9 +880,9 @@ namespace FaceRecognition
                 LogWriter.WriteLog("取消查询手机号请求:" + _sendData);
 
                 StringBuilder _result_info = new StringBuilder(2048);
-                int s = AliTinyAPI.Send2comAndRead((int)EnumAliTinyCmd.TINY_APP, _sendData, _result_info, 2048, 21 * 1000);
+                int ret = AliTinyAPI.Send2comAndRead((int)EnumAliTinyCmd.TINY_APP, _sendData, _result_info, 2048, 21 * 1000);
 
-                if (s != 0)
+                if (ret != 0)
                 {
                     re.Msg = "取消查询手机号出错";
                 }
