@@ -15,12 +15,12 @@ namespace FaceRecognition
         /// <returns></returns>
         public static FaceManagerBase GetFaceManager(bool isPbCalling = false)
         {
-            FaceManagerBase wzfManagerBase = null;
+            FaceManagerBase faceManager = null;
             try
             {
                 if (FaceManagerBase.LoadSettingHandler == null)
                 {
-                    return wzfManagerBase;
+                    return faceManager;
                 }
                 var setDictionary = FaceManagerBase.LoadSettingHandler(Model.FaceInitInfo.GetDeviceType());
                 Model.SettingDataNew settingDataNew = null;
@@ -41,12 +41,12 @@ namespace FaceRecognition
                 var typeArray = Enum.GetValues(typeof(Model.ModelTypeNew));
                 foreach (var deviceType in typeArray)
                 {
-                    wzfManagerBase = GetFaceDevice((Model.ModelTypeNew)deviceType, isPbCalling);
-                    if (wzfManagerBase != null && settingDataNew != null && wzfManagerBase.FaceDeviceName == settingDataNew.DeviceType)
+                    faceManager = GetFaceDevice((Model.ModelTypeNew)deviceType, isPbCalling);
+                    if (faceManager != null && settingDataNew != null && faceManager.FaceDeviceName == settingDataNew.DeviceType)
                     {
                         break;
                     }
-                    wzfManagerBase = null;
+                    faceManager = null;
                 }
 
                 try
@@ -100,7 +100,7 @@ namespace FaceRecognition
             catch
             {
             }
-            return wzfManagerBase;
+            return faceManager;
         }
 
         /// <summary>
@@ -110,18 +110,18 @@ namespace FaceRecognition
         /// <returns></returns>
         public FaceManagerBase GetFaceManagerForPB(string FaceType)
         {
-            FaceManagerBase wzfManagerBase = null;
+            FaceManagerBase faceManager = null;
             try
             {
                 var typeArray = Enum.GetValues(typeof(Model.ModelTypeNew));
                 foreach (var deviceType in typeArray)
                 {
-                    wzfManagerBase = GetFaceDevice((Model.ModelTypeNew)deviceType, true);
-                    if (wzfManagerBase != null && wzfManagerBase.FaceDeviceName == FaceType)
+                    faceManager = GetFaceDevice((Model.ModelTypeNew)deviceType, true);
+                    if (faceManager != null && faceManager.FaceDeviceName == FaceType)
                     {
                         break;
                     }
-                    wzfManagerBase = null;
+                    faceManager = null;
                 }
 
                 try
@@ -175,7 +175,7 @@ namespace FaceRecognition
             catch
             {
             }
-            return wzfManagerBase;
+            return faceManager;
         }
 
         private static FaceManagerBase GetFaceDevice(Model.ModelTypeNew deviceType, bool isPbCalling)
@@ -184,34 +184,13 @@ namespace FaceRecognition
             switch (deviceType)
             {
                 case Model.ModelTypeNew.WXFrog:
-                    if (!isPbCalling)
-                    {
-                        faceManagerBase = new FaceManagerForgForPB();
-                    }
-                    else
-                    {
-                        faceManagerBase = new FaceManagerForgForPB();
-                    }
+                    faceManagerBase = new FaceManagerForgForPB();
                     break;
                 case Model.ModelTypeNew.Ejeton:
-                    if (!isPbCalling)
-                    {
-                        faceManagerBase = new FaceManagerEjetonForPB();
-                    }
-                    else
-                    {
-                        faceManagerBase = new FaceManagerEjetonForPB();
-                    }
+                    faceManagerBase = new FaceManagerEjetonForPB();
                     break;
                 case Model.ModelTypeNew.AliDragonfly:
-                    if (!isPbCalling)
-                    {
-                        faceManagerBase = new FaceManagerDragonflyForPB();
-                    }
-                    else
-                    {
-                        faceManagerBase = new FaceManagerDragonflyForPB();
-                    }
+                    faceManagerBase = new FaceManagerDragonflyForPB();
                     break;
             }
             return faceManagerBase;
