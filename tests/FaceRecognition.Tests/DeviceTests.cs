@@ -12,7 +12,7 @@ using Xunit;
 
 namespace FaceRecognition.Tests
 {
-    /// <summary>The WXFrog and Ejeton jobs against the payment device stand-in (stubs/PayDevice).</summary>
+    /// <summary>The WXFrog and Ejeton managers against the payment device stand-in (stubs/PayDevice).</summary>
     public class DeviceTests
     {
         // The person in front of the device, read after one "still waiting" query.
