@@ -1,12 +1,10 @@
 using FaceRecognition.Common;
 using FaceRecognition.Model;
 using FaceRecognition.Model.WXFrog;
-using FaceRecognition.Properties;
 using Ionic.Zip;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net.NetworkInformation;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text;
@@ -172,7 +170,7 @@ namespace FaceRecognition
 
                 Action act = () =>
                 {
-                    AliTinyAPI.AsyncSend2Com(100, _sendData);
+                    AliTinyAPI.AsyncSend2Com((int)EnumAliTinyCmd.TINY_APP, _sendData);
                 };
                 act.BeginInvoke(null, null);
 
@@ -223,7 +221,7 @@ namespace FaceRecognition
 
                 Action act = () =>
                 {
-                    AliTinyAPI.AsyncSend2Com(100, _sendData);
+                    AliTinyAPI.AsyncSend2Com((int)EnumAliTinyCmd.TINY_APP, _sendData);
                 };
                 act.BeginInvoke(null, null);
 
@@ -259,11 +257,11 @@ namespace FaceRecognition
                 LogWriter.WriteLog("会员识别请求:" + _sendData);
 
                 StringBuilder _result_info = new StringBuilder(2048);
-                int s = AliTinyAPI.Send2comAndRead(100, _sendData, _result_info, 2048, 21 * 1000);
-                LogWriter.WriteLog("会员识别响应:" + s.ToString() + "，" + _result_info.ToString());
-                if (s != 0)
+                int ret = AliTinyAPI.Send2comAndRead((int)EnumAliTinyCmd.TINY_APP, _sendData, _result_info, 2048, 21 * 1000);
+                LogWriter.WriteLog("会员识别响应:" + ret.ToString() + "，" + _result_info.ToString());
+                if (ret != 0)
                 {
-                    re.Msg = "会员识别出错，" + s.ToString() + "，" + _result_info.ToString();
+                    re.Msg = "会员识别出错，" + ret.ToString() + "，" + _result_info.ToString();
                 }
                 else
                 {
@@ -314,7 +312,7 @@ namespace FaceRecognition
 
                 Action act = () =>
                 {
-                    AliTinyAPI.AsyncSend2Com(100, _sendData);
+                    AliTinyAPI.AsyncSend2Com((int)EnumAliTinyCmd.TINY_APP, _sendData);
                 };
                 act.BeginInvoke(null, null);
 
@@ -352,7 +350,7 @@ namespace FaceRecognition
 
                 Action act = () =>
                 {
-                    AliTinyAPI.AsyncSend2Com(100, _sendData);
+                    AliTinyAPI.AsyncSend2Com((int)EnumAliTinyCmd.TINY_APP, _sendData);
                 };
                 act.BeginInvoke(null, null);
 
@@ -369,7 +367,7 @@ namespace FaceRecognition
         }
 
         /// <summary>
-        /// s人脸支付结果查询
+        /// 人脸支付结果查询
         /// </summary>
         public override MainRefMsgForPB PayQueryPB()
         {
@@ -448,10 +446,9 @@ namespace FaceRecognition
                 string _sendData = HttpClient.SerializeObject(paraModel);
                 LogWriter.WriteLog("会员充值请求:" + _sendData);
 
-                StringBuilder _result_info = new StringBuilder(2048);
                 Action act = () =>
                 {
-                    AliTinyAPI.AsyncSend2Com(100, _sendData);
+                    AliTinyAPI.AsyncSend2Com((int)EnumAliTinyCmd.TINY_APP, _sendData);
                 };
                 act.BeginInvoke(null, null);
 
@@ -728,11 +725,9 @@ namespace FaceRecognition
                 string _sendData = HttpClient.SerializeObject(paraModel);
                 LogWriter.WriteLog("清会员请求:" + _sendData);
 
-                StringBuilder _result_info = new StringBuilder(2048);
-
                 Action act = () =>
                 {
-                    AliTinyAPI.AsyncSend2Com(100, _sendData);
+                    AliTinyAPI.AsyncSend2Com((int)EnumAliTinyCmd.TINY_APP, _sendData);
                 };
                 act.BeginInvoke(null, null);
 
@@ -765,11 +760,9 @@ namespace FaceRecognition
                 string _sendData = HttpClient.SerializeObject(paraModel);
                 LogWriter.WriteLog("清明细请求:" + _sendData);
 
-                StringBuilder _result_info = new StringBuilder(2048);
-
                 Action act = () =>
                 {
-                    AliTinyAPI.AsyncSend2Com(100, _sendData);
+                    AliTinyAPI.AsyncSend2Com((int)EnumAliTinyCmd.TINY_APP, _sendData);
                 };
                 act.BeginInvoke(null, null);
 
@@ -801,10 +794,9 @@ namespace FaceRecognition
                 string _sendData = HttpClient.SerializeObject(paraModel);
                 LogWriter.WriteLog("刷脸按钮置灰请求:" + _sendData);
 
-                StringBuilder _result_info = new StringBuilder(2048);
                 Action act = () =>
                 {
-                    AliTinyAPI.AsyncSend2Com(100, _sendData);
+                    AliTinyAPI.AsyncSend2Com((int)EnumAliTinyCmd.TINY_APP, _sendData);
                 };
                 act.BeginInvoke(null, null);
 
@@ -840,12 +832,12 @@ namespace FaceRecognition
                 LogWriter.WriteLog("查询手机号请求:" + _sendData);
 
                 StringBuilder _result_info = new StringBuilder(2048);
-                int s = AliTinyAPI.Send2comAndRead(100, _sendData, _result_info, 2048, 21 * 1000);
+                int ret = AliTinyAPI.Send2comAndRead((int)EnumAliTinyCmd.TINY_APP, _sendData, _result_info, 2048, 21 * 1000);
 
-                LogWriter.WriteLog("查询手机号响应:" + s.ToString() + "，" + _result_info.ToString());
-                if (s != 0)
+                LogWriter.WriteLog("查询手机号响应:" + ret.ToString() + "，" + _result_info.ToString());
+                if (ret != 0)
                 {
-                    re.Msg = "查询手机号出错，" + s.ToString() + "，" + _result_info.ToString();
+                    re.Msg = "查询手机号出错，" + ret.ToString() + "，" + _result_info.ToString();
                 }
                 else
                 {
@@ -888,9 +880,9 @@ namespace FaceRecognition
                 LogWriter.WriteLog("取消查询手机号请求:" + _sendData);
 
                 StringBuilder _result_info = new StringBuilder(2048);
-                int s = AliTinyAPI.Send2comAndRead(100, _sendData, _result_info, 2048, 21 * 1000);
+                int ret = AliTinyAPI.Send2comAndRead((int)EnumAliTinyCmd.TINY_APP, _sendData, _result_info, 2048, 21 * 1000);
 
-                if (s != 0)
+                if (ret != 0)
                 {
                     re.Msg = "取消查询手机号出错";
                 }
@@ -949,7 +941,7 @@ namespace FaceRecognition
             Action act = () =>
             {
                 LogWriter.WriteLog("蜻蜓控制台取消");
-                AliTinyAPI.AsyncSend2Com(5, string.Empty);
+                AliTinyAPI.AsyncSend2Com((int)EnumAliTinyCmd.CANCEL, string.Empty);
             };
             act.BeginInvoke(null, null);
         }
