@@ -38,8 +38,8 @@ namespace RSFaceSDK
         public string GetVersion()
         {
             if (initState != 0) { return string.Empty; }
-            IntPtr on_str = RSFaceCaptureSDK.rsFaceCaptureVersion(rsHandle);
-            string version = Marshal.PtrToStringAnsi(on_str).ToString();
+            IntPtr versionPtr = RSFaceCaptureSDK.rsFaceCaptureVersion(rsHandle);
+            string version = Marshal.PtrToStringAnsi(versionPtr).ToString();
             return version;
         }
 
@@ -69,9 +69,9 @@ namespace RSFaceSDK
             try
             {
                 if (initState != 0) { return -1; }
-                int errCode1 = RSFaceCaptureSDK.rsFaceSetCaptureFrameCallback(rsHandle, this.CapFrameCall, obj);
-                int errCode = RSFaceCaptureSDK.rsFaceCaptureStart(rsHandle);
-                if (errCode == 0 && errCode1 == 0)
+                int callbackCode = RSFaceCaptureSDK.rsFaceSetCaptureFrameCallback(rsHandle, this.CapFrameCall, obj);
+                int startCode = RSFaceCaptureSDK.rsFaceCaptureStart(rsHandle);
+                if (startCode == 0 && callbackCode == 0)
                 {
                     return 0;
                 }
@@ -113,9 +113,7 @@ namespace RSFaceSDK
          */
         public static LPXImage ToLPXImage(IntPtr imgArr)
         {
-            LPXImage rsImg = new LPXImage();
-            rsImg = (LPXImage)Marshal.PtrToStructure(imgArr, typeof(LPXImage));
-            return rsImg;
+            return (LPXImage)Marshal.PtrToStructure(imgArr, typeof(LPXImage));
         }
         /**
          * @brief 	将人脸检测结果指针转换为人脸检测结果数组
@@ -126,14 +124,14 @@ namespace RSFaceSDK
         public static RSCapResult[] ToRSCapResultArray(IntPtr capResult, int faceCnt)
         {
 
-            RSCapResult[] capRetArry = new RSCapResult[faceCnt];
+            RSCapResult[] capResults = new RSCapResult[faceCnt];
             for (int i = 0; i < faceCnt; i++)
             {
                 int size = Marshal.SizeOf(typeof(RSCapResult));
                 IntPtr itemIntPtr = (IntPtr)((long)capResult + i * size);
-                capRetArry[i] = (RSCapResult)Marshal.PtrToStructure(itemIntPtr, typeof(RSCapResult));
+                capResults[i] = (RSCapResult)Marshal.PtrToStructure(itemIntPtr, typeof(RSCapResult));
             }
-            return capRetArry;
+            return capResults;
         }
 
         public static byte[] ToByteArray(IntPtr data, int length)
