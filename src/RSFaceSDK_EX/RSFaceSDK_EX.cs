@@ -50,36 +50,34 @@ namespace RSFaceSDK_EX
         /// <param name="SettingData"></param>
         /// <param name="CaptureAt"></param>
         /// <param name="person_uuid"></param>
-        /// <param name="errMsg"></param>
+        /// <param name="errCode"></param>
         /// <returns></returns>
-        public int PortalRecognition(IntPtr rsHandle, Mat MatImage, FaceSettingData SettingData, string CaptureAt, ref string person_uuid, ref int errMsg)
+        public int PortalRecognition(IntPtr rsHandle, Mat MatImage, FaceSettingData SettingData, string CaptureAt, ref string person_uuid, ref int errCode)
         {
             try
             {
                 recog_param_s rp = new recog_param_s();
                 rp.capture_at = CaptureAt;
                 rp.face_blur = rp.face_front = rp.face_score = rp.confidence_value = 0.80F;
-                Mat mqm = MatImage;
                 rp.face_image.nFormat = ImageFormats.XPF_PIX_FORMAT_BGR888;
-                rp.face_image.nWidth = mqm.Cols;
-                rp.face_image.nHeight = mqm.Rows;
-                rp.face_image.nPitch = mqm.Step;
-                rp.face_image.pData = mqm.DataPointer;
-                rp.face_image.nBufLength = mqm.Cols * mqm.Rows * mqm.NumberOfChannels;
-                rp.face_width = mqm.Cols;
-                rp.face_height = mqm.Rows;
-                rp.mac_address = GetMacAdd();
+                rp.face_image.nWidth = MatImage.Cols;
+                rp.face_image.nHeight = MatImage.Rows;
+                rp.face_image.nPitch = MatImage.Step;
+                rp.face_image.pData = MatImage.DataPointer;
+                rp.face_image.nBufLength = MatImage.Cols * MatImage.Rows * MatImage.NumberOfChannels;
+                rp.face_width = MatImage.Cols;
+                rp.face_height = MatImage.Rows;
+                rp.mac_address = GetMacAddress();
                 Random random = new Random();
                 rp.track_id = random.Next(100000000, 999999999);
 
                 recog_result_s rr = new recog_result_s();
-                int rst = 100;
                 LogWriter.WriteLog("人脸识别开始");
-                rst = rsFacePortalRecognition(rsHandle, ref rp, ref rr);
+                int rst = rsFacePortalRecognition(rsHandle, ref rp, ref rr);
                 LogWriter.WriteLog("人脸识别结束");
                 if (rst != 0)
                 {
-                    errMsg = rst;
+                    errCode = rst;
                     return -3;
                 }
                 person_uuid = rr.person_uuid.Trim();
@@ -94,7 +92,7 @@ namespace RSFaceSDK_EX
 
         }
 
-        public int CreateCustomer(Mat MatImage, FaceSettingData SettingData, string CaptureAt, ref string person_uuid, ref int errMsg)
+        public int CreateCustomer(Mat MatImage, FaceSettingData SettingData, string CaptureAt, ref string person_uuid, ref int errCode)
         {
             IntPtr rsHandle = IntPtr.Zero;//SDK使用上下文
             try
@@ -102,38 +100,35 @@ namespace RSFaceSDK_EX
                 admin_s admin = new admin_s();
                 admin.phone = SettingData.Acc;
                 admin.password = SettingData.Pwd;
-                int rst = 100;
-                rst = rsFacePortalLogin(out rsHandle, ref admin);
+                int rst = rsFacePortalLogin(out rsHandle, ref admin);
                 LogWriter.WriteLog("用户登录结束\r\n----------------------------------");
                 if (rst != 0)
                 {
-                    errMsg = rst;
+                    errCode = rst;
                     return -1;
                 }
 
                 recog_param_s rp = new recog_param_s();
                 rp.capture_at = CaptureAt;
                 rp.face_blur = rp.face_front = rp.face_score = rp.confidence_value = 0.80F;
-                Mat mqm = MatImage;
                 rp.face_image.nFormat = ImageFormats.XPF_PIX_FORMAT_BGR888;
-                rp.face_image.nWidth = mqm.Cols;
-                rp.face_image.nHeight = mqm.Rows;
-                rp.face_image.nPitch = mqm.Step;
-                rp.face_image.pData = mqm.DataPointer;
-                rp.face_image.nBufLength = mqm.Cols * mqm.Rows * mqm.NumberOfChannels;
-                rp.face_width = mqm.Cols;
-                rp.face_height = mqm.Rows;
-                rp.mac_address = GetMacAdd();
+                rp.face_image.nWidth = MatImage.Cols;
+                rp.face_image.nHeight = MatImage.Rows;
+                rp.face_image.nPitch = MatImage.Step;
+                rp.face_image.pData = MatImage.DataPointer;
+                rp.face_image.nBufLength = MatImage.Cols * MatImage.Rows * MatImage.NumberOfChannels;
+                rp.face_width = MatImage.Cols;
+                rp.face_height = MatImage.Rows;
+                rp.mac_address = GetMacAddress();
                 Random random = new Random();
                 rp.track_id = random.Next(100000000, 999999999);
 
                 recog_result_s rr = new recog_result_s();
-                rst = 100;
                 rst = rsFacePortalRecognition(rsHandle, ref rp, ref rr);
                 LogWriter.WriteLog("人脸识别结束\r\n----------------------------------");
                 if (rst != 0)
                 {
-                    errMsg = rst;
+                    errCode = rst;
                     rsFacePortalLogout(ref rsHandle);
                     return -3;
                 }
@@ -149,19 +144,17 @@ namespace RSFaceSDK_EX
                 customer.name = SettingData.Acc;
                 customer.phone = SettingData.Acc;
                 customer.customer_group_id = Convert.ToInt32(SettingData.VipGroupId);
-                Mat qm = MatImage;
                 customer.face_image.nFormat = ImageFormats.XPF_PIX_FORMAT_BGR888;
-                customer.face_image.nWidth = qm.Cols;
-                customer.face_image.nHeight = qm.Rows;
-                customer.face_image.nPitch = qm.Step;
-                customer.face_image.pData = qm.DataPointer;
-                customer.face_image.nBufLength = qm.Cols * qm.Rows * qm.NumberOfChannels;
-                rst = 100;
+                customer.face_image.nWidth = MatImage.Cols;
+                customer.face_image.nHeight = MatImage.Rows;
+                customer.face_image.nPitch = MatImage.Step;
+                customer.face_image.pData = MatImage.DataPointer;
+                customer.face_image.nBufLength = MatImage.Cols * MatImage.Rows * MatImage.NumberOfChannels;
                 rst = rsFacePortalCreateCustomer(rsHandle, ref customer);
                 LogWriter.WriteLog("人脸注册结束\r\n----------------------------------");
                 if (rst != 0)
                 {
-                    errMsg = rst;
+                    errCode = rst;
                     rsFacePortalLogout(ref rsHandle);
                     return -4;
                 }
@@ -173,12 +166,11 @@ namespace RSFaceSDK_EX
                 }
 
                 //退出云平台
-                rst = 100;
                 rst = rsFacePortalLogout(ref rsHandle);
                 LogWriter.WriteLog("注销登录结束\r\n----------------------------------");
                 if (rst != 0)
                 {
-                    errMsg = rst;
+                    errCode = rst;
                     return -5;
                 }
             }
@@ -200,8 +192,7 @@ namespace RSFaceSDK_EX
                 admin_s admin = new admin_s();
                 admin.phone = SettingData.Acc;
                 admin.password = SettingData.Pwd;
-                int rst = 100;
-                rst = rsFacePortalLogin(out rsHandle, ref admin);
+                int rst = rsFacePortalLogin(out rsHandle, ref admin);
                 if (rst != 0)
                 {
                     errmsg = "用户名或密码错误 " + rst.ToString();
@@ -209,10 +200,9 @@ namespace RSFaceSDK_EX
                 }
                 device_s dev = new device_s();
                 dev.name = "uvc camera";
-                dev.mac_address = GetMacAdd();
+                dev.mac_address = GetMacAddress();
                 dev.device_type = "usb_snap";
                 dev.shop_id = Convert.ToInt32(SettingData.ShopId);
-                rst = 100;
                 rst = rsFacePortalRegisterDevice(rsHandle, ref dev);
                 rsFacePortalLogout(ref rsHandle);
                 if (rst != 0)
@@ -237,17 +227,17 @@ namespace RSFaceSDK_EX
 
             utf8String = System.Text.Encoding.Convert(System.Text.Encoding.GetEncoding("UTF-8"), System.Text.Encoding.Unicode, utf8String);
 
-            string testString = System.Text.Encoding.Unicode.GetString(utf8String);
+            string text = System.Text.Encoding.Unicode.GetString(utf8String);
 
-            int end = testString.IndexOf('\0');
+            int end = text.IndexOf('\0');
             if (end >= 0)
             {
-                testString = testString.Substring(0, end);
+                text = text.Substring(0, end);
             }
 
-            return testString;
+            return text;
         }
-        private static string GetMacAdd()
+        private static string GetMacAddress()
         {
             string MacAddress = string.Empty;
 
@@ -275,14 +265,14 @@ namespace RSFaceSDK_EX
          */
         public static T[] ToShopList(IntPtr shops, int shop_cnt)
         {
-            T[] shopsa = new T[shop_cnt];
+            T[] items = new T[shop_cnt];
             for (int i = 0; i < shop_cnt; i++)
             {
                 int size = Marshal.SizeOf(typeof(T));
                 IntPtr itemIntPtr = (IntPtr)((long)shops + i * size);
-                shopsa[i] = (T)Marshal.PtrToStructure(itemIntPtr, typeof(T));
+                items[i] = (T)Marshal.PtrToStructure(itemIntPtr, typeof(T));
             }
-            return shopsa;
+            return items;
         }
 
 

@@ -1,4 +1,4 @@
-// Stand-in for System.Management (WMI): only what FacePortalSDK.GetMacAdd calls, Dispose releasing nothing.
+// Stand-in for System.Management (WMI): only what FacePortalSDK.GetMacAddress calls, Dispose releasing nothing.
 // The class Win32_NetworkAdapterConfiguration is answered from this machine's network interfaces.
 using System;
 using System.Collections.Generic;
