@@ -61,7 +61,7 @@ namespace FaceRecognition
         /// </summary>
         public bool IsClosed { get => _isClosed; set => _isClosed = value; }
 
-        bool m_judge = true;
+        bool m_stopped = true;
         bool _isClosed = false;
         String capture_at = String.Empty;
 
@@ -82,7 +82,7 @@ namespace FaceRecognition
         /// <summary>
         /// 目标框
         /// </summary>
-        Rectangle _targetAngle = new Rectangle(420, 0, 1080, 1080);
+        Rectangle _targetRect = new Rectangle(420, 0, 1080, 1080);
 
         #region 构造
 
@@ -108,16 +108,16 @@ namespace FaceRecognition
         {
             try
             {
-                if (m_judge)
+                if (m_stopped)
                 {
-                    m_judge = false;
+                    m_stopped = false;
                     m_thread = new Thread(FaceUsbDataProcess);
                     m_thread.Start();
                     m_thread.IsBackground = true;
                 }
                 else
                 {
-                    m_judge = true;
+                    m_stopped = true;
                 }
             }
             catch { }
@@ -127,7 +127,7 @@ namespace FaceRecognition
 
         #region 识别
 
-        Rectangle rectx;
+        Rectangle faceRect;
 
         /// <summary>
         /// 识别
@@ -140,7 +140,7 @@ namespace FaceRecognition
             {
                 return;
             }
-            if (m_judge)
+            if (m_stopped)
             {
                 matImage.Dispose();
                 return;
@@ -150,8 +150,6 @@ namespace FaceRecognition
 
             var action = new Action<string>((strInfo) =>
             {
-                Guid UserCaptureGuid = Guid.NewGuid();
-
                 strGUID = Guid.NewGuid().ToString();
                 strGUID = HttpClient.GetMD5(strGUID);
 
@@ -165,19 +163,19 @@ namespace FaceRecognition
                 {
                     System.IO.Directory.CreateDirectory(Application.StartupPath + "\\MicroFaceLog\\" + DateTime.Now.ToString("yyyy-MM-dd"));
                 }
-                Image _ImageX = matImage.Bitmap;
+                Image faceImage = matImage.Bitmap;
 
                 //图片由GDI+本地保存，不经过MONO_IOMAP，路径用本机分隔符
-                var _path = System.IO.Path.Combine(Application.StartupPath, "MicroFaceLog", DateTime.Now.ToString("yyyy-MM-dd"), DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".jpg");
+                var picPath = System.IO.Path.Combine(Application.StartupPath, "MicroFaceLog", DateTime.Now.ToString("yyyy-MM-dd"), DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".jpg");
 
-                _ImageX.Save(_path);
-                _ImageX.Dispose();
+                faceImage.Save(picPath);
+                faceImage.Dispose();
                 matImage.Dispose();
 
-                Mat _mat = CvInvoke.Imread(_path, Emgu.CV.CvEnum.LoadImageType.Color);
+                Mat faceMat = CvInvoke.Imread(picPath, Emgu.CV.CvEnum.LoadImageType.Color);
 
                 Model.MicroDictionary.MicroDicMat.Clear();
-                Model.MicroDictionary.MicroDicMat.Add(strGUID, _mat);
+                Model.MicroDictionary.MicroDicMat.Add(strGUID, faceMat);
 
                 Model.MicroDictionary.MicroDicCap.Clear();
                 Model.MicroDictionary.MicroDicCap.Add("capture_at", capture_at);
@@ -191,7 +189,7 @@ namespace FaceRecognition
                 int retValue = -1;
                 if (rsFacePortalLogin(out rsHandle, ref admin) == 0)
                 {
-                    retValue = facePortalSdk.PortalRecognition(rsHandle, _mat, SettingData, capture_at, ref person_uuid, ref errCode) == 0 ? 0 : -3;
+                    retValue = facePortalSdk.PortalRecognition(rsHandle, faceMat, SettingData, capture_at, ref person_uuid, ref errCode) == 0 ? 0 : -3;
                     if (rsFacePortalLogout(ref rsHandle) != 0 && retValue == 0)
                     {
                         retValue = -4;
@@ -229,7 +227,7 @@ namespace FaceRecognition
 
         private void CameraClose()
         {
-            if (!m_judge)
+            if (!m_stopped)
             {
                 this.CameraOpen();
             }
@@ -246,12 +244,12 @@ namespace FaceRecognition
             {
                 #region 加载摄像头
                 CapFrameCall = new RSFaceSDK.CapFrameCallBackFun(LocalCallBackFun);
-                RSFaceSDK.RSFaceCaptureSDK capTure = new RSFaceSDK.RSFaceCaptureSDK(CapFrameCall);
+                RSFaceSDK.RSFaceCaptureSDK captureSdk = new RSFaceSDK.RSFaceCaptureSDK(CapFrameCall);
 
                 handle = GCHandle.Alloc(this);
-                IntPtr intPtr = GCHandle.ToIntPtr(handle);
+                IntPtr handlePtr = GCHandle.ToIntPtr(handle);
 
-                int ret = capTure.StartFaceCapture(intPtr);
+                int ret = captureSdk.StartFaceCapture(handlePtr);
                 #endregion
 
                 if (ret == 0)
@@ -259,7 +257,7 @@ namespace FaceRecognition
                     //确保图片刷新
                     while (true)
                     {
-                        if (m_judge)
+                        if (m_stopped)
                         {
                             break;
                         }
@@ -267,7 +265,7 @@ namespace FaceRecognition
                     }
                 }
                 //开启失败也注销SDK，并释放本对象的句柄
-                capTure.Unit();
+                captureSdk.Unit();
                 handle.Free();
 
                 GC.Collect();
@@ -298,19 +296,19 @@ namespace FaceRecognition
                 #region 摄像头获取人脸数据
                 // 获取当前图像数组，图像个数,抓拍结构体数组
                 handle = GCHandle.FromIntPtr(obj);
-                MicroFaceNoWindows mainUi = (MicroFaceNoWindows)handle.Target;
+                MicroFaceNoWindows owner = (MicroFaceNoWindows)handle.Target;
                 // 图像格式
                 RSFaceSDK.LPXImage xImg = RSFaceSDK.TypeConver.ToLPXImage(imgArr);
                 // 抓拍结构体数组
-                RSFaceSDK.RSCapResult[] m_Result = RSFaceSDK.TypeConver.ToRSCapResultArray(capResult, faceCnt);
+                RSFaceSDK.RSCapResult[] capResults = RSFaceSDK.TypeConver.ToRSCapResultArray(capResult, faceCnt);
                 #endregion 
-                Mat _MatX = new Mat();
+                Mat frame = new Mat();
                 #region 图片处理
                 if (xImg.nFormat == RSFaceSDK.ImageFormat.XPF_PIX_FORMAT_BIN_JPEG)
                 {
                     byte[] imgByte = RSFaceSDK.TypeConver.ToByteArray(xImg.pData, xImg.nBufLength);
 
-                    CvInvoke.Imdecode(imgByte, Emgu.CV.CvEnum.LoadImageType.Color, _MatX);
+                    CvInvoke.Imdecode(imgByte, Emgu.CV.CvEnum.LoadImageType.Color, frame);
                 }
                 #endregion
 
@@ -321,15 +319,15 @@ namespace FaceRecognition
                     for (int i = 0; i < 1; i++)
                     {
                         // 人脸框位置
-                        Rectangle rect = new Rectangle(m_Result[i].face_left, m_Result[i].face_top, m_Result[i].face_width, m_Result[i].face_height);
-                        rectx = ExpandRect(rect, 0.5, _MatX.Width, _MatX.Height);
+                        Rectangle rect = new Rectangle(capResults[i].face_left, capResults[i].face_top, capResults[i].face_width, capResults[i].face_height);
+                        faceRect = ExpandRect(rect, 0.5, frame.Width, frame.Height);
 
-                        Mat matRegion = new Mat(_MatX, rectx);
+                        Mat matRegion = new Mat(frame, faceRect);
 
                         //换上新图像并释放旧图像(识别已取走的由识别释放)
-                        if (!mainUi.m_judge)
+                        if (!owner.m_stopped)
                         {
-                            capture_at = m_Result[i].capture_at;
+                            capture_at = capResults[i].capture_at;
                             Interlocked.Exchange(ref MatImage, matRegion)?.Dispose();
                         }
                         else
@@ -342,7 +340,7 @@ namespace FaceRecognition
 
                         CvInvoke.WaitKey(1);
 
-                        CvInvoke.Rectangle(_MatX, rectx, new Bgr(255, 255, 255).MCvScalar, 2, Emgu.CV.CvEnum.LineType.EightConnected);
+                        CvInvoke.Rectangle(frame, faceRect, new Bgr(255, 255, 255).MCvScalar, 2, Emgu.CV.CvEnum.LineType.EightConnected);
 
 
 
@@ -355,7 +353,7 @@ namespace FaceRecognition
                             {
                                 _autoTh = new Thread(FaceAutoRec);
                                 _autoTh.IsBackground = true;
-                                _autoTh.Start(m_Result[i]);
+                                _autoTh.Start(capResults[i]);
                             }
                             else
                             {
@@ -363,7 +361,7 @@ namespace FaceRecognition
                                 _autoTh = null;
                                 _autoTh = new Thread(FaceAutoRec);
                                 _autoTh.IsBackground = true;
-                                _autoTh.Start(m_Result[i]);
+                                _autoTh.Start(capResults[i]);
                             }
                         }
                     }
@@ -375,8 +373,8 @@ namespace FaceRecognition
                 }
                 #endregion
                 Mat MatShowImg = new Mat();
-                CvInvoke.Resize(_MatX, MatShowImg, new Size(861, 526));
-                _MatX.Dispose();
+                CvInvoke.Resize(frame, MatShowImg, new Size(861, 526));
+                frame.Dispose();
                 #region 是否显示
 
                 #region 正在识别
@@ -438,20 +436,20 @@ namespace FaceRecognition
             System.Drawing.RectangleF rect = new System.Drawing.RectangleF(x, y, _width, _height);//遮罩与文本区域，起始坐标（x,y） 宽高
 
             System.Drawing.Font font = new System.Drawing.Font("宋体", fontSize, System.Drawing.FontStyle.Regular);//字体
-            System.Drawing.Brush fb = new System.Drawing.SolidBrush(System.Drawing.Color.White);//白色字体
-            System.Drawing.Brush fbb = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(92, 192, 254));//蓝色背景
+            System.Drawing.Brush textBrush = new System.Drawing.SolidBrush(System.Drawing.Color.White);//白色字体
+            System.Drawing.Brush backBrush = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(92, 192, 254));//蓝色背景
 
 
 
 
 
-            g.FillRectangle(fbb, x, y, _width, _height);//遮罩大小和位置
+            g.FillRectangle(backBrush, x, y, _width, _height);//遮罩大小和位置
 
-            g.DrawString(text, font, fb, rect, strFormat);//坐标对应
+            g.DrawString(text, font, textBrush, rect, strFormat);//坐标对应
             g.Dispose();
             font.Dispose();
-            fb.Dispose();
-            fbb.Dispose();
+            textBrush.Dispose();
+            backBrush.Dispose();
             strFormat.Dispose();
             return bitmap;
 
@@ -469,7 +467,7 @@ namespace FaceRecognition
                     && capResult.face_blur < 0.1f &&
                     (capResult.face_height > _minHeight && capResult.face_width > _minWidth) &&
                     (capResult.face_height < _maxHeight && capResult.face_width < _maxWidth) &&
-                    (_targetAngle.Contains(rectx))
+                    (_targetRect.Contains(faceRect))
                     )
                 {
                     CameraRecog();
