@@ -82,7 +82,7 @@ namespace FaceRecognition
         /// Reused for every frame; Retrieve overwrites it each time.
         /// </summary>
         private Mat frame = new Mat();    // 帧处理
-        private Mat framResize = null;    // 帧处理
+        private Mat frameResized = null;    // 帧处理
         /// <summary>
         /// Latest cropped face; it stays null until a face has been tracked, and btn_recog_Click
         /// does nothing while it is null.
@@ -207,22 +207,22 @@ namespace FaceRecognition
                 string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MicroFaceLog");
                 // One folder per day (yyyy-MM-dd) and one file per click, named by the time to the
                 // millisecond.
-                string path2 = Path.Combine(path, DateTime.Now.ToString("yyyy-MM-dd"));
-                string path3 = Path.Combine(path2, DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".jpg");
+                string dayPath = Path.Combine(path, DateTime.Now.ToString("yyyy-MM-dd"));
+                string picPath = Path.Combine(dayPath, DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".jpg");
 
                 if (!Directory.Exists(path))
                 {
                     Directory.CreateDirectory(path);
                 }
 
-                if (!Directory.Exists(path2))
+                if (!Directory.Exists(dayPath))
                 {
-                    Directory.CreateDirectory(path2);
+                    Directory.CreateDirectory(dayPath);
                 }
 
                 // The crop is taken before the white box is drawn on the frame, so the saved
                 // image has no box lines.
-                FaceImage.Save(path3);
+                FaceImage.Save(picPath);
 
                 inRegister = false;
 
@@ -230,7 +230,7 @@ namespace FaceRecognition
                 // this picture's path.
                 MicroDictionaryV2.MicroDicPath.Clear();
 
-                MicroDictionaryV2.MicroDicPath.Add("PicPath", path3);
+                MicroDictionaryV2.MicroDicPath.Add("PicPath", picPath);
 
                 // 给照片赋值
                 string md5 = HttpClient.GetMD5(Guid.NewGuid().ToString());
@@ -279,25 +279,25 @@ namespace FaceRecognition
                     Rectangle rectExp = ExpandRect(rect, 0.2, frame.Width, frame.Height);
 
                     // 通过截取矩形框把照片捕捉到另外一个图像矩阵中(先截取再画框，照片不带框线)
-                    Mat roifr = new Mat(frame, rectExp);
+                    Mat faceRoi = new Mat(frame, rectExp);
 
                     // 实时显示捕捉到的照片
                     oldFace = FaceImage;
-                    FaceImage = roifr.Bitmap;
-                    roifr.Dispose();
+                    FaceImage = faceRoi.Bitmap;
+                    faceRoi.Dispose();
 
                     // 将矩形框在Image中划出来
                     CvInvoke.Rectangle(frame, rectExp, new MCvScalar(255, 255, 255), 3, LineType.EightConnected, 0);
                 }
 
                 // 画面正常显示
-                framResize = new Mat();
+                frameResized = new Mat();
 
                 // Scaled to the control size so the display fills pic_face whatever the stream
                 // resolution.
-                CvInvoke.Resize(frame, framResize, new Size(pic_face.Width, pic_face.Height), 0, 0, Inter.Linear);
-                Bitmap bitmap = framResize.Bitmap;
-                framResize.Dispose();
+                CvInvoke.Resize(frame, frameResized, new Size(pic_face.Width, pic_face.Height), 0, 0, Inter.Linear);
+                Bitmap bitmap = frameResized.Bitmap;
+                frameResized.Dispose();
                 Image image;
 
                 // The registering text takes precedence over the recognising text.
@@ -368,15 +368,15 @@ namespace FaceRecognition
                         // gives left 100, top 50, width 200, height 200.
                         point = point.Substring(1, point.Length - 2);
 
-                        string[] s = point.Split(',');
+                        string[] values = point.Split(',');
 
                         // (x,y,x2,y2) --> (x,y,width,height)
                         lock (imgLock)
                         {
-                            img_left = Convert.ToInt32(s[0].Trim());
-                            img_top = Convert.ToInt32(s[1].Trim());
-                            img_width = Convert.ToInt32(s[2].Trim()) - img_left;
-                            img_height = Convert.ToInt32(s[3].Trim()) - img_top;
+                            img_left = Convert.ToInt32(values[0].Trim());
+                            img_top = Convert.ToInt32(values[1].Trim());
+                            img_width = Convert.ToInt32(values[2].Trim()) - img_left;
+                            img_height = Convert.ToInt32(values[3].Trim()) - img_top;
                         }
 
                         // 开启绘制
@@ -515,7 +515,7 @@ namespace FaceRecognition
 
                 Graphics g = Graphics.FromImage(bitmap);
 
-                float dsize = 9;
+                float fontSize = 9;
 
                 StringFormat drawFormat = new StringFormat();
                 drawFormat.Alignment = StringAlignment.Center;
@@ -524,19 +524,18 @@ namespace FaceRecognition
                 float x = 331;
                 float y = 255;
 
-                float ww = 206;
-                float hh = 40;
+                float width = 206;
+                float height = 40;
 
-                RectangleF drawRect = new RectangleF(x, y, ww, hh);
+                RectangleF drawRect = new RectangleF(x, y, width, height);
 
-                Font font = new Font("宋体", dsize, FontStyle.Regular);
+                Font font = new Font("宋体", fontSize, FontStyle.Regular);
 
                 SolidBrush drawBrush = new SolidBrush(Color.White);
                 SolidBrush backBrush = new SolidBrush(Color.FromArgb(92, 192, 254));
 
-                // The fill uses the same size literals as drawRect, so the text is centred on the
-                // box.
-                g.FillRectangle(backBrush, x, y, 206, 40);
+                // The fill covers drawRect, so the text is centred on the box.
+                g.FillRectangle(backBrush, x, y, width, height);
                 g.DrawString(text, font, drawBrush, drawRect, drawFormat);
 
                 g.Dispose();
