@@ -570,30 +570,24 @@ namespace FaceRecognition
 
                     if (faceCount >= 1)
                     {
-                        JObject JsonRecog = HttpClient.DeserializeObject<JObject>(e.Data);
-                        int FaceCount = Convert.ToInt32(JsonRecog["FaceCount"]);
+                        string person = info["Person0"].ToString();
 
-                        if (FaceCount >= 1)
-                        {
-                            string person = JsonRecog["Person0"].ToString();
+                        JObject personInfo = HttpClient.DeserializeObject<JObject>(person);
 
-                            JObject personInfo = HttpClient.DeserializeObject<JObject>(person);
+                        string Name = personInfo["Name"].ToString();
+                        // This uuid becomes FaceID.
+                        string orion_uuid = personInfo["orion_uuid"].ToString();
 
-                            string Name = personInfo["Name"].ToString();
-                            // This uuid becomes FaceID.
-                            string orion_uuid = personInfo["orion_uuid"].ToString();
+                        LogWriter.WriteLog("【识别】FaceID：" + orion_uuid, false);
 
-                            LogWriter.WriteLog("【识别】FaceID：" + orion_uuid, false);
+                        // 取FaceID
+                        _resultData.FaceID = orion_uuid;
 
-                            // 取FaceID
-                            _resultData.FaceID = orion_uuid;
+                        // 自动给图片存储路径赋值
+                        _resultData.PicUrl = HttpClient.GetMD5(Guid.NewGuid().ToString());
 
-                            // 自动给图片存储路径赋值
-                            _resultData.PicUrl = HttpClient.GetMD5(Guid.NewGuid().ToString());
-
-                            // The first message that contains a face ends the dialog.
-                            btnCancel_Click(null, null);
-                        }
+                        // The first message that contains a face ends the dialog.
+                        btnCancel_Click(null, null);
                     }
                 }
                 catch (Exception ex)
