@@ -354,13 +354,13 @@ namespace FaceRecognition
         {
             // Ticks per second, since one tick is 100 nanoseconds; pass this to work in Unix
             // seconds.
-            get { return 10000000; }
+            get { return TimeSpan.TicksPerSecond; }
         }
 
         internal static long UNIXPrecision_Ex
         {
             // Ticks per millisecond; pass this to work in Unix milliseconds.
-            get { return 10000; }
+            get { return TimeSpan.TicksPerMillisecond; }
         }
     }
 }
