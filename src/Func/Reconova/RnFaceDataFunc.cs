@@ -16,7 +16,7 @@ namespace FaceRecognition.Func.Reconova
         /// </summary>
         internal override FuncResult<List<FaceData>> Func(VipAndSetData param)
         {
-            FuncResult<List<FaceData>> r = new FuncResult<List<FaceData>>() { Status = FuncResultStatus.Fail };
+            FuncResult<List<FaceData>> result = new FuncResult<List<FaceData>>() { Status = FuncResultStatus.Fail };
 
             try
             {
@@ -25,8 +25,8 @@ namespace FaceRecognition.Func.Reconova
                     var signResult = SignIn(param);
                     if (!signResult.Data)
                     {
-                        r.Msg = signResult.Msg;
-                        return r;
+                        result.Msg = signResult.Msg;
+                        return result;
                     }
                 }
 
@@ -46,8 +46,7 @@ namespace FaceRecognition.Func.Reconova
                 sb.Append("&type=");
                 sb.Append("1");
                 sb.Append("&vi=00400300200");
-                string strMd5Before = sb.ToString();
-                string strMd5 = HttpClient.GetMD5(strMd5Before);
+                string strMd5 = HttpClient.GetMD5(sb.ToString());
 
                 sb = new StringBuilder();
                 sb.Append("phoneNo=");
@@ -67,41 +66,41 @@ namespace FaceRecognition.Func.Reconova
                 sb.Append(strMd5.ToLower());
 
                 string json = HttpClient.SendData(ModelType.Reconova, param.FaceSettingData.Url + "api/v4/snapAppAction!getSnapList.action", sb.ToString(), header, true);
-                var rfr = JsonConvert.DeserializeObject<RnFuncResult<List<RnDataInfo>>>(json);
-                if (rfr != null)
+                var snapList = JsonConvert.DeserializeObject<RnFuncResult<List<RnDataInfo>>>(json);
+                if (snapList != null)
                 {
-                    for (int i = 0; i < rfr.data.Count; i++)
+                    for (int i = 0; i < snapList.data.Count; i++)
                     {
-                        if (string.IsNullOrEmpty(rfr.data[i].msgid) || string.IsNullOrEmpty(rfr.data[i].faceFrame))
+                        if (string.IsNullOrEmpty(snapList.data[i].msgid) || string.IsNullOrEmpty(snapList.data[i].faceFrame))
                         {
-                            rfr.data.Remove(rfr.data[i]);
+                            snapList.data.Remove(snapList.data[i]);
                             i--;
                         }
                     }
 
                     //去除重复的
-                    if (rfr.data.Count > 1)
+                    if (snapList.data.Count > 1)
                     {
-                        for (int i = 0; i < rfr.data.Count; i++)
+                        for (int i = 0; i < snapList.data.Count; i++)
                         {
-                            string id = rfr.data[i].msgid;
-                            for (int j = i + 1; j < rfr.data.Count; j++)
+                            string id = snapList.data[i].msgid;
+                            for (int j = i + 1; j < snapList.data.Count; j++)
                             {
-                                if (rfr.data[j].msgid == id)
+                                if (snapList.data[j].msgid == id)
                                 {
-                                    rfr.data.Remove(rfr.data[j]);
+                                    snapList.data.Remove(snapList.data[j]);
                                     j--;
                                 }
                             }
                         }
                     }
 
-                    List<FaceData> fds = new List<FaceData>();
-                    for (int i = rfr.data.Count; i > (rfr.data.Count - 6 < 0 ? 0 : rfr.data.Count - 6); i--)
+                    List<FaceData> faces = new List<FaceData>();
+                    for (int i = snapList.data.Count; i > (snapList.data.Count - 6 < 0 ? 0 : snapList.data.Count - 6); i--)
                     {
                         FaceData fd = new FaceData();
-                        fd.FaceID = rfr.data[i - 1].msgid;
-                        fd.PicUrl = "http://dj.reconova.cn" + rfr.data[i - 1].faceFrame;
+                        fd.FaceID = snapList.data[i - 1].msgid;
+                        fd.PicUrl = "http://dj.reconova.cn" + snapList.data[i - 1].faceFrame;
                         try
                         {
                             fd.Pic = HttpClient.DownloadPic(fd.PicUrl);
@@ -109,37 +108,37 @@ namespace FaceRecognition.Func.Reconova
                         catch
                         {
                         }
-                        fds.Add(fd);
+                        faces.Add(fd);
                     }
 
-                    r.Data = fds;
-                    r.Msg = rfr.message;
-                    r.Status = FuncResultStatus.Success;
+                    result.Data = faces;
+                    result.Msg = snapList.message;
+                    result.Status = FuncResultStatus.Success;
                 }
                 else
                 {
-                    r.Msg = "未收到返回数据";
+                    result.Msg = "未收到返回数据";
                 }
             }
             catch (Exception err)
             {
                 if (!string.IsNullOrEmpty(err.Message) && err.Message.Contains("未经授权"))
                 {
-                    r.Msg = "平台授权码错误";
+                    result.Msg = "平台授权码错误";
                 }
                 else if (!string.IsNullOrEmpty(err.Message) && err.Message.Contains("404"))
                 {
-                    r.Msg = "获取人脸数据失败\r\n请检查硬件编号是否正确";
+                    result.Msg = "获取人脸数据失败\r\n请检查硬件编号是否正确";
                 }
                 else
                 {
-                    r.Msg = "获取人脸数据失败";
+                    result.Msg = "获取人脸数据失败";
                 }
 
                 LogWriter.WriteErrLog("从平台获取人脸数据出错", err);
             }
 
-            return r;
+            return result;
         }
 
 

@@ -25,19 +25,19 @@ namespace FaceRecognition.Func.Reconova
                 sb.Append("&grantType=");
                 sb.Append("client_credentials");
                 string res = HttpClient.SendData(ModelType.Reconova, param.FaceSettingData.Url + "oauthAction!token.action", sb.ToString());
-                RnFuncResult<RnTokenData> ft = HttpClient.DeserializeObject<RnFuncResult<RnTokenData>>(res);
-                if (ft == null || ft.data == null)
+                RnFuncResult<RnTokenData> tokenResult = HttpClient.DeserializeObject<RnFuncResult<RnTokenData>>(res);
+                if (tokenResult == null || tokenResult.data == null)
                 {
                     result.Msg = "未获取到平台授权信息";
                 }
-                else if (ft.success == "1")
+                else if (tokenResult.success == "1")
                 {
-                    param.FaceSettingData.RnSignData = ft.data;
+                    param.FaceSettingData.RnSignData = tokenResult.data;
                     result.Data = true;
                 }
                 else
                 {
-                    result.Msg = string.IsNullOrEmpty(ft.message) ? "未获取到平台授权信息" : ft.message;
+                    result.Msg = string.IsNullOrEmpty(tokenResult.message) ? "未获取到平台授权信息" : tokenResult.message;
                     result.Data = false;
                 }
                 result.Status = FuncResultStatus.Success;
@@ -57,9 +57,7 @@ namespace FaceRecognition.Func.Reconova
                 {
                     result.Msg = "获取授权信息失败";
                 }
-                StringBuilder sb = new StringBuilder();
-                sb.Append("从平台获取授权信息出错");
-                LogWriter.WriteErrLog(sb.ToString(), ex);
+                LogWriter.WriteErrLog("从平台获取授权信息出错", ex);
             }
             return result;
         }

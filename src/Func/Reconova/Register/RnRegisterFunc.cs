@@ -52,8 +52,7 @@ namespace FaceRecognition.Func.Reconova.Register
                 sb.Append(param.FaceSettingData.Acc);
                 sb.Append("&vi=");
                 sb.Append("00400300200");
-                string param1 = sb.ToString();
-                string key = HttpClient.GetMD5(param1);
+                string key = HttpClient.GetMD5(sb.ToString());
                 //拼接Key加密参数 areacode={areacode}&imagePath={imagePath}&password={password}&personName={personName}&personTypeId={personTypeId}&phone={phone}&phoneNo={phoneNo}&vi={vi}&key={key}
                 sb = new StringBuilder();
                 sb.Append("areacode=");
@@ -75,13 +74,13 @@ namespace FaceRecognition.Func.Reconova.Register
                 sb.Append("&key=");
                 sb.Append(key.ToLower());
                 string res = HttpClient.SendData(ModelType.Reconova, param.FaceSettingData.Url + "api/v4/vipAppAction!addVipByCaptureList.action", sb.ToString(), headers);
-                RnFuncResult<RnRegResult> fr = JsonConvert.DeserializeObject<RnFuncResult<RnRegResult>>(res);
-                if (fr != null)
+                RnFuncResult<RnRegResult> regResult = JsonConvert.DeserializeObject<RnFuncResult<RnRegResult>>(res);
+                if (regResult != null)
                 {
-                    if (!string.IsNullOrEmpty(fr.data.customerNo))
+                    if (!string.IsNullOrEmpty(regResult.data.customerNo))
                     {
                         FaceData fd = new FaceData();
-                        fd.FaceID = fr.data.customerNo;
+                        fd.FaceID = regResult.data.customerNo;
                         fd.PicUrl = param.VipData.PicUrl;
                         result.Data = fd;
                         result.Status = FuncResultStatus.Success;
