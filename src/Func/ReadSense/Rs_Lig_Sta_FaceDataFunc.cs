@@ -21,10 +21,10 @@ namespace FaceRecognition.Func.ReadSense
             {
                 if (param.FaceSettingData.RsLigSignData == null)
                 {
-                    var rst = SignIn(param);
-                    if (!rst.Data)
+                    var sign = SignIn(param);
+                    if (!sign.Data)
                     {
-                        result.Msg = rst.Msg;
+                        result.Msg = sign.Msg;
                         return result;
                     }
                 }

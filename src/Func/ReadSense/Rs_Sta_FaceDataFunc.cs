@@ -20,10 +20,10 @@ namespace FaceRecognition.Func.ReadSense
             {
                 if (param.FaceSettingData.RsSignData == null)
                 {
-                    var rst = SignIn(param);
-                    if (!rst.Data)
+                    var sign = SignIn(param);
+                    if (!sign.Data)
                     {
-                        result.Msg = rst.Msg;
+                        result.Msg = sign.Msg;
                         return result;
                     }
                 }
@@ -50,10 +50,10 @@ namespace FaceRecognition.Func.ReadSense
                     {
                         for (int i = 0; i < data.Count; i++)
                         {
-                            var rst1 = data[i].person_id;
+                            var personId = data[i].person_id;
                             for (int j = i + 1; j < data.Count; j++)
                             {
-                                if (data[j].person_id == rst1)
+                                if (data[j].person_id == personId)
                                 {
                                     data.Remove(data[j]);
                                     j--;
@@ -61,7 +61,7 @@ namespace FaceRecognition.Func.ReadSense
                             }
                         }
                     }
-                    System.Collections.Generic.List<FaceData> rst = new System.Collections.Generic.List<FaceData>();
+                    System.Collections.Generic.List<FaceData> faces = new System.Collections.Generic.List<FaceData>();
                     for (int i = 0; i < 6 && i < data.Count; i++)
                     {
 
@@ -77,10 +77,10 @@ namespace FaceRecognition.Func.ReadSense
                         {
 
                         }
-                        rst.Add(fd);
+                        faces.Add(fd);
                     }
                   
-                    result.Data = rst;
+                    result.Data = faces;
                 }
                 result.Status = FuncResultStatus.Success;
             }

@@ -78,7 +78,7 @@ namespace FaceRecognition.Func.ReadSense
                         DateTime nowTime = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
                         StringBuilder sb = new StringBuilder();
                         sb.Append(url + "company/events?return_by=count&event_type=in&from_date=");
-                        string str1 = sb.ToString();
+                        string countUrl = sb.ToString();
                         if (nowTime.Hour >= 0)
                         {
                             sb = new StringBuilder();
@@ -88,7 +88,7 @@ namespace FaceRecognition.Func.ReadSense
                             sb.Append("&shop_id=");
                             sb.Append(shopId);
 
-                            string json = HttpClient.SendData(ModelType.ReadSense, str1 + sb.ToString(), string.Empty, header);
+                            string json = HttpClient.SendData(ModelType.ReadSense, countUrl + sb.ToString(), string.Empty, header);
                             hoursData.zero = SISString.TryLong(json,0L);
                         }
                         if (nowTime.Hour >= 2)
@@ -100,7 +100,7 @@ namespace FaceRecognition.Func.ReadSense
                             sb.Append("&shop_id=");
                             sb.Append(shopId);
 
-                            string json = HttpClient.SendData(ModelType.ReadSense, str1 + sb.ToString(), string.Empty, header);
+                            string json = HttpClient.SendData(ModelType.ReadSense, countUrl + sb.ToString(), string.Empty, header);
                             hoursData.two = SISString.TryLong(json,0L);
                         }
                         if (nowTime.Hour >= 4)
@@ -112,7 +112,7 @@ namespace FaceRecognition.Func.ReadSense
                             sb.Append("&shop_id=");
                             sb.Append(shopId);
 
-                            string json = HttpClient.SendData(ModelType.ReadSense, str1 + sb.ToString(), string.Empty, header);
+                            string json = HttpClient.SendData(ModelType.ReadSense, countUrl + sb.ToString(), string.Empty, header);
                             hoursData.four = SISString.TryLong(json,0L);
                         }
                         if (nowTime.Hour >= 6)
@@ -124,7 +124,7 @@ namespace FaceRecognition.Func.ReadSense
                             sb.Append("&shop_id=");
                             sb.Append(shopId);
 
-                            string json = HttpClient.SendData(ModelType.ReadSense, str1 + sb.ToString(), string.Empty, header);
+                            string json = HttpClient.SendData(ModelType.ReadSense, countUrl + sb.ToString(), string.Empty, header);
                             hoursData.six = SISString.TryLong(json,0L);
                         }
                         if (nowTime.Hour >= 8)
@@ -136,7 +136,7 @@ namespace FaceRecognition.Func.ReadSense
                             sb.Append("&shop_id=");
                             sb.Append(shopId);
 
-                            string json = HttpClient.SendData(ModelType.ReadSense, str1 + sb.ToString(), string.Empty, header);
+                            string json = HttpClient.SendData(ModelType.ReadSense, countUrl + sb.ToString(), string.Empty, header);
                             hoursData.eight = SISString.TryLong(json,0L);
                         }
                         if (nowTime.Hour >= 10)
@@ -148,7 +148,7 @@ namespace FaceRecognition.Func.ReadSense
                             sb.Append("&shop_id=");
                             sb.Append(shopId);
 
-                            string json = HttpClient.SendData(ModelType.ReadSense, str1 + sb.ToString(), string.Empty, header);
+                            string json = HttpClient.SendData(ModelType.ReadSense, countUrl + sb.ToString(), string.Empty, header);
                             hoursData.ten = SISString.TryLong(json,0L);
                         }
                         if (nowTime.Hour >= 12)
@@ -160,7 +160,7 @@ namespace FaceRecognition.Func.ReadSense
                             sb.Append("&shop_id=");
                             sb.Append(shopId);
 
-                            string json = HttpClient.SendData(ModelType.ReadSense, str1 + sb.ToString(), string.Empty, header);
+                            string json = HttpClient.SendData(ModelType.ReadSense, countUrl + sb.ToString(), string.Empty, header);
                             hoursData.twelve = SISString.TryLong(json,0L);
                         }
                         if (nowTime.Hour >= 14)
@@ -172,7 +172,7 @@ namespace FaceRecognition.Func.ReadSense
                             sb.Append("&shop_id=");
                             sb.Append(shopId);
 
-                            string json = HttpClient.SendData(ModelType.ReadSense, str1 + sb.ToString(), string.Empty, header);
+                            string json = HttpClient.SendData(ModelType.ReadSense, countUrl + sb.ToString(), string.Empty, header);
                             hoursData.fourteen = SISString.TryLong(json,0L);
                         }
                         if (nowTime.Hour >= 16)
@@ -184,7 +184,7 @@ namespace FaceRecognition.Func.ReadSense
                             sb.Append("&shop_id=");
                             sb.Append(shopId);
 
-                            string json = HttpClient.SendData(ModelType.ReadSense, str1 + sb.ToString(), string.Empty, header);
+                            string json = HttpClient.SendData(ModelType.ReadSense, countUrl + sb.ToString(), string.Empty, header);
                             hoursData.sixteen = SISString.TryLong(json,0L);
                         }
                         if (nowTime.Hour >= 18)
@@ -196,7 +196,7 @@ namespace FaceRecognition.Func.ReadSense
                             sb.Append("&shop_id=");
                             sb.Append(shopId);
 
-                            string json = HttpClient.SendData(ModelType.ReadSense, str1 + sb.ToString(), string.Empty, header);
+                            string json = HttpClient.SendData(ModelType.ReadSense, countUrl + sb.ToString(), string.Empty, header);
                             hoursData.eighteen = SISString.TryLong(json,0L);
                         }
                         if (nowTime.Hour >= 20)
@@ -208,7 +208,7 @@ namespace FaceRecognition.Func.ReadSense
                             sb.Append("&shop_id=");
                             sb.Append(shopId);
 
-                            string json = HttpClient.SendData(ModelType.ReadSense, str1 + sb.ToString(), string.Empty, header);
+                            string json = HttpClient.SendData(ModelType.ReadSense, countUrl + sb.ToString(), string.Empty, header);
                             hoursData.twenty = SISString.TryLong(json,0L);
                         }
                         if (nowTime.Hour >= 22)
@@ -220,7 +220,7 @@ namespace FaceRecognition.Func.ReadSense
                             sb.Append("&shop_id=");
                             sb.Append(shopId);
 
-                            string json = HttpClient.SendData(ModelType.ReadSense, str1 + sb.ToString(), string.Empty, header);
+                            string json = HttpClient.SendData(ModelType.ReadSense, countUrl + sb.ToString(), string.Empty, header);
                             hoursData.twenty_two = SISString.TryLong(json,0L);
                         }
                     }
@@ -245,7 +245,7 @@ namespace FaceRecognition.Func.ReadSense
 
 
                 //年龄段
-                List<AgeData> ads = new List<AgeData>();
+                List<AgeData> ageData = new List<AgeData>();
                 if (statusIsOk)
                 {
                     try
@@ -261,7 +261,7 @@ namespace FaceRecognition.Func.ReadSense
                         string json = HttpClient.SendData(ModelType.ReadSense, sb.ToString(), string.Empty, header);
                         if (!string.IsNullOrEmpty(json))
                         {
-                            ads = HttpClient.DeserializeObject<List<AgeData>>(json);
+                            ageData = HttpClient.DeserializeObject<List<AgeData>>(json);
                         }
                     }
                     catch (Exception err)
@@ -284,7 +284,7 @@ namespace FaceRecognition.Func.ReadSense
                 }
 
                 //性别数据
-                SexData sd = new SexData();
+                SexData sexData = new SexData();
                 if (statusIsOk)
                 {
                     try
@@ -300,7 +300,7 @@ namespace FaceRecognition.Func.ReadSense
                         string json = HttpClient.SendData(ModelType.ReadSense, sb.ToString(), string.Empty, header);
                         if (!string.IsNullOrEmpty(json))
                         {
-                            sd = HttpClient.DeserializeObject<SexData>(json);
+                            sexData = HttpClient.DeserializeObject<SexData>(json);
                         }
                     }
                     catch (Exception err)
@@ -326,24 +326,24 @@ namespace FaceRecognition.Func.ReadSense
                 {
                     try
                     {
-                        FaceTotalData nftd = new FaceTotalData();
-                        nftd.PeopleTotal = peopleTotal;
-                        nftd.FaceHoursData = hoursData;
+                        FaceTotalData totalData = new FaceTotalData();
+                        totalData.PeopleTotal = peopleTotal;
+                        totalData.FaceHoursData = hoursData;
 
-                        List<FaceAgeData> ftadl = new List<FaceAgeData>();
-                        for (int i = 0; i < ads.Count; i++)
+                        List<FaceAgeData> ageList = new List<FaceAgeData>();
+                        for (int i = 0; i < ageData.Count; i++)
                         {
-                            ftadl.Add(ads[i]);
+                            ageList.Add(ageData[i]);
                         }
 
-                        nftd.FaceAgeDataList = ftadl;
+                        totalData.FaceAgeDataList = ageList;
 
-                        sd.unknown = sd.unknown + sd.no_face;
-                        nftd.FaceSexData = sd;
+                        sexData.unknown = sexData.unknown + sexData.no_face;
+                        totalData.FaceSexData = sexData;
 
 
 
-                        r.Data = nftd;
+                        r.Data = totalData;
                         r.Status = FuncResultStatus.Success;
                     }
                     catch (Exception err)

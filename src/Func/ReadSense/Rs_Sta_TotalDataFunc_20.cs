@@ -89,7 +89,7 @@ namespace FaceRecognition.Func.ReadSense
                 }
                 HoursData hd = new HoursData();
                 {
-                    DownInfo<List<AllCountData>> resData_1 = null;
+                    DownInfo<List<AllCountData>> hourData = null;
                     if (isSuccess)
                     {
                         try
@@ -106,9 +106,9 @@ namespace FaceRecognition.Func.ReadSense
                             res = HttpClient.SendData(ModelType.ReadSense, sb.ToString(), string.Empty, headers, false, 30 * 1000);
                             if (!string.IsNullOrEmpty(res))
                             {
-                                resData_1 = HttpClient.DeserializeObject<DownInfo<List<AllCountData>>>(res);
+                                hourData = HttpClient.DeserializeObject<DownInfo<List<AllCountData>>>(res);
                             }
-                            foreach (var item in resData_1?.Data ?? new List<AllCountData>())
+                            foreach (var item in hourData?.Data ?? new List<AllCountData>())
                             {
                                 string dtValue = Convert.ToDateTime(item.time).ToString("HH");
                                 if (dtValue == "00" || dtValue == "01")
@@ -183,14 +183,14 @@ namespace FaceRecognition.Func.ReadSense
                     {
                         try
                         {
-                            FaceTotalData_Ex ftd = new FaceTotalData_Ex();
-                            ftd.PeopleTotal = total;
-                            ftd.FaceHoursData = hd;
+                            FaceTotalData_Ex totalData = new FaceTotalData_Ex();
+                            totalData.PeopleTotal = total;
+                            totalData.FaceHoursData = hd;
                             sex.unknown = sex.unknown + sex.no_face;
-                            ftd.FaceSexData = sex;
-                            ftd.CustomerFlow = count;
-                            ftd.FaceAgeDataList = ageCount;
-                            result.Data = ftd;
+                            totalData.FaceSexData = sex;
+                            totalData.CustomerFlow = count;
+                            totalData.FaceAgeDataList = ageCount;
+                            result.Data = totalData;
                             result.Status = FuncResultStatus.Success;
                         }
                         catch (Exception ex)
