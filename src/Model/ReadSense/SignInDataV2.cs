@@ -5,21 +5,21 @@ namespace FaceRecognition.Model.ReadSense
     /// </summary>
     public class SignInDataV2
     {
-        public SignInDataV2_sub1 data { get; set; }
+        public SignInDataV2Data data { get; set; }
     }
 
     /// <summary>
     /// 登录返回
     /// </summary>
-    public class SignInDataV2_sub1
+    public class SignInDataV2Data
     {
-        public SignInDataV2_sub2 user { get; set; }
+        public SignInDataV2User user { get; set; }
     }
 
     /// <summary>
     /// 登录返回
     /// </summary>
-    public class SignInDataV2_sub2
+    public class SignInDataV2User
     {
         /// <summary>
         /// 账号
