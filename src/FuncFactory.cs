@@ -1,5 +1,5 @@
 /*
- * Picks the implementation for each face job from the configured model and device type: a search
+ * Picks the implementation for each face task from the configured model and device type: a search
  * from VipAndSetData, a search from ServiceSettingData, a totals query, and registration. Every
  * method returns null when no branch matches, so each caller must check for null; the dialog's
  * search does, and shows a not-implemented message. Only ReadSense looks at DeviceType, and the

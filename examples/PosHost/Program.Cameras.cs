@@ -8,7 +8,7 @@ using System.Windows.Forms;
 
 namespace PosHost
 {
-    /// <summary>The micro camera jobs through FaceRecognitionForPB: the V2 camera's window and the USB camera.</summary>
+    /// <summary>The micro camera commands through FaceRecognitionForPB: the V2 camera's window and the USB camera.</summary>
     internal static partial class Program
     {
         static partial void AddCameraCommands()

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace PosHost
 {
-    /// <summary>The device jobs: FaceManagerFactory and the FaceManager*ForPB classes.</summary>
+    /// <summary>The device commands: FaceManagerFactory and the FaceManager*ForPB classes.</summary>
     internal static partial class Program
     {
         static partial void AddDeviceCommands()

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace PosHost
 {
-    /// <summary>The face-platform jobs: FaceRecognitionForPB (pick a face, register a member, totals, service list).</summary>
+    /// <summary>The face-platform commands: FaceRecognitionForPB (pick a face, register a member, totals, service list).</summary>
     internal static partial class Program
     {
         /// <summary>One settings object per model (face_model_type), kept as the POS keeps it, so each platform signs in once.</summary>

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace FaceRecognition.Tests
 {
-    /// <summary>The face-platform jobs through FaceRecognitionForPB against the platform stand-ins; the picker is driven as the cashier would.</summary>
+    /// <summary>The face-platform calls through FaceRecognitionForPB against the platform stand-ins; the picker is driven as the cashier would.</summary>
     public class PlatformTests
     {
         private const string Acc = "13800000000", Pwd = "123456";
